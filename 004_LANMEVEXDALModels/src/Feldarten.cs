@@ -15,6 +15,9 @@ namespace LANMEVEX.DAL.Models
         DatumUhrzeitFeld = 8,
         Branchengefaehrdungspotentialfeld = 9,
         Abfallartengefaehrdungspotentialfeld = 10,
-        Schadstoffegefaehrdungspotentialfeld = 11
+        Schadstoffegefaehrdungspotentialfeld = 11,
+        Katalog = 12,
+        Auswahlkatalog = 13,
+        Tabelle = 14
     }
 }

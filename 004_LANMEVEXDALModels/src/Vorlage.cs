@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Caliburn.Micro;
 
@@ -42,5 +43,9 @@ namespace LANMEVEX.DAL.Models
             get { return _eingaben; }
             private set { _eingaben = value; }
         }
+
+        public int Version { get; set; }
+
+        public DateTime? Verteilungsdatum { get; set; }
     }
 }

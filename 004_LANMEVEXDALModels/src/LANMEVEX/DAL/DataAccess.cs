@@ -290,7 +290,7 @@ namespace LANMEVEX.DAL
                                 Name = reader["Name"].ToString(),
                                 Titel = reader["Titel"].ToString(),
                                 Sortierung = Convert.ToInt32(reader["Sortierung"]),
-                                Status = Stati.Nicht_geaendert
+                                Status = Stati.Aktuell
                             });
                         }
 
@@ -393,7 +393,8 @@ namespace LANMEVEX.DAL
                                 ID = reader["ID"].ToString(),
                                 Beschriftung = reader["Beschriftung"].ToString() + ":",
                                 Bemerkungen = reader["Bemerkungen"].ToString(),
-                                Sortierung = Convert.ToInt32(reader["Sortierung"])
+                                Sortierung = Convert.ToInt32(reader["Sortierung"]),
+                                Status = Stati.Aktuell
                             });
                         }
 
@@ -410,6 +411,120 @@ namespace LANMEVEX.DAL
                 return eingabeListe;
             });
         }
+
+        /// <summary>
+        /// Liest alle Felder einer Eingabe mit Wert, Anzeigeausnahmen und Auswahlmöglichkeiten aus.
+        /// </summary>
+        /// <param name="eingabeID">Die ID der Eingabe, damit auch alle Kinder ausgelesen werden können.</param>
+        /// <returns>Rückgabeobjekt liefert einen Task.</returns>
+        public Task<IEnumerable<Feld>> GibAlleFelderAsync(string eingabeID)
+        {
+            return Task.Factory.StartNew<IEnumerable<Feld>>(() =>
+            {
+                List<Feld> felder = new List<Feld>();
+
+                if (!this.IstDEBSGeoeffnet())
+                {
+                    throw new Exception(Resources.DataAccess_Nicht_angemeldet);
+                }
+
+                using (SQLiteCommand command = new SQLiteCommand(SQLiteDAL.SQLiteConnection))
+                {
+                    // Fields without saved content keep a null value.
+                    command.CommandText = @"SELECT Eingabe_Feld.Eingabe_Feld_ID AS ID, Feldart, Anzeigen, Pflicht, Pfad, Eingabe_Feld.Uhrzeitanzeige, Anzeigeausnahmeregel, Inhalt,
+                                            EXISTS (SELECT 1 FROM Anzeigeausnahme WHERE Anzeigeausnahme.Ausloeser = Eingabe_Feld.Eingabe_Feld_ID) AS BewirktAnzeigeausnahme
+                                            FROM Eingabe_Feld
+                                            LEFT JOIN Eingabe_Feld_Inhalt ON Eingabe_Feld_Inhalt.Eingabe_Feld = Eingabe_Feld.Eingabe_Feld_ID
+                                            WHERE Eingabe_Feld.Eingabe = @Eingabe ORDER BY Eingabe_Feld.Sortierung ASC";
+                    command.Parameters.Add(new SQLiteParameter("@Eingabe", eingabeID));
+
+                    try
+                    {
+                        SQLiteDataReader reader = command.ExecuteReader();
+                        while (reader.Read())
+                        {
+                            felder.Add(new Feld()
+                            {
+                                ID = reader["ID"].ToString(),
+                                Feldart = (Feldarten)Convert.ToInt32(reader["Feldart"]),
+                                Anzeigen = Convert.ToBoolean(reader["Anzeigen"]),
+                                IstPflicht = Convert.ToBoolean(reader["Pflicht"]),
+                                Pfad = Convert.IsDBNull(reader["Pfad"]) ? (Pfade?)null : (Pfade)Convert.ToInt32(reader["Pfad"]),
+                                DatumUhrzeitEingabeart = (DatumUhrzeitEingabeart)Convert.ToInt32(reader["Uhrzeitanzeige"]),
+                                Anzeigeausnahmeregel = (Anzeigeausnahmeregeln)Convert.ToInt32(reader["Anzeigeausnahmeregel"]),
+                                BewirktAnzeigeausnahme = Convert.ToBoolean(reader["BewirktAnzeigeausnahme"]),
+                                // Text areas are saved with "<br/>" for line breaks.
+                                Wert = Convert.IsDBNull(reader["Inhalt"]) ? null : reader["Inhalt"].ToString().Replace("<br/>", System.Environment.NewLine),
+                                Status = Stati.Aktuell
+                            });
+                        }
+
+                        reader.Close();
+
+                        foreach (Feld feld in felder)
+                        {
+                            command.Parameters.Clear();
+                            command.Parameters.Add(new SQLiteParameter("@Feld", feld.ID));
+                            command.CommandText = "SELECT Ausloeser, Wert FROM Anzeigeausnahme WHERE Eingabe_Feld = @Feld";
+                            reader = command.ExecuteReader();
+                            while (reader.Read())
+                            {
+                                feld.Anzeigeausnahmen.Add(new Anzeigeausnahme() { ID = reader["Ausloeser"].ToString(), Wert = reader["Wert"].ToString() });
+                            }
+
+                            reader.Close();
+
+                            string sql;
+                            if (AuswahlmoeglichkeitenSql.TryGetValue(feld.Feldart, out sql))
+                            {
+                                command.CommandText = sql;
+                                reader = command.ExecuteReader();
+                                while (reader.Read())
+                                {
+                                    feld.Auswahlmoeglichkeiten.Add(new Auswahl()
+                                    {
+                                        ID = reader["ID"].ToString(),
+                                        Text = reader["Text"].ToString(),
+                                        Risiko = Convert.IsDBNull(reader["Risiko"]) ? (Risikostufen?)null : (Risikostufen)Convert.ToInt32(reader["Risiko"])
+                                    });
+                                }
+
+                                reader.Close();
+                            }
+                        }
+
+                        this.log.Info($"{felder.Count} Felder wurden von Eingabe {eingabeID} aus SQLite gelesen");
+                    }
+                    catch (Exception exc)
+                    {
+                        this.log.Error(exc);
+                        throw exc;
+                    }
+                }
+
+                return felder;
+            });
+        }
+
+        /// <summary>
+        /// Die Abfragen der Auswahlmöglichkeiten je Feldart: Branchen, Abfallarten und Schadstoffe mit
+        /// dem Namen als ID, Auswahl und Entscheidung aus dem Katalog, Mehrfachauswahl aus den
+        /// Eingabehilfen der Gruppe.
+        /// </summary>
+        private static readonly Dictionary<Feldarten, string> AuswahlmoeglichkeitenSql = new Dictionary<Feldarten, string>()
+        {
+            { Feldarten.Branchenfeld, "SELECT Name AS ID, Name AS Text, NULL AS Risiko FROM Branche ORDER BY Sortierung ASC" },
+            { Feldarten.Abfallartenfeld, "SELECT Name AS ID, Name AS Text, NULL AS Risiko FROM Abfallart ORDER BY Sortierung ASC" },
+            { Feldarten.Schadstoffefeld, "SELECT Name AS ID, Name AS Text, NULL AS Risiko FROM Schadstoff ORDER BY Sortierung ASC" },
+            { Feldarten.Auswahlfeld, "SELECT Wert AS ID, Wert AS Text, Risiko FROM Katalog WHERE Eingabe_Feld = @Feld ORDER BY Sortierung ASC" },
+            { Feldarten.Entscheidungsfeld, "SELECT Wert AS ID, Wert AS Text, Risiko FROM Katalog WHERE Eingabe_Feld = @Feld ORDER BY Sortierung ASC" },
+            {
+                Feldarten.Mehrfachauswahlfeld, @"SELECT Eingabehilfe.Rowid AS ID, Eingabehilfe.Beschriftung AS Text, NULL AS Risiko FROM Eingabehilfe
+                                                JOIN Eingabe ON Eingabe.Gruppe = Eingabehilfe.EingabeGruppe
+                                                JOIN Eingabe_Feld ON Eingabe_Feld.Eingabe = Eingabe.Eingabe_ID
+                                                WHERE Eingabe_Feld.Eingabe_Feld_ID = @Feld ORDER BY Eingabehilfe.Rowid ASC"
+            }
+        };
 
         /// <summary>
         /// Speichert alle Einträge der Liste Eingaben in der Datenbank ab.
@@ -470,20 +585,20 @@ namespace LANMEVEX.DAL
                         iCommand.Parameters.Add(new SQLiteParameter("@Inhalt", eingabe.Inhalt));
                         switch ((int)eingabe.Feldart)
                         {
-                            case (int)Feldarten.DatumUhrzeitEingabe:
+                            case (int)Feldarten.DatumUhrzeitFeld:
                                 iCommand.CommandText = columns + "Inhalt, Uhrzeitanzeige" + values + "@Inhalt, @Uhrzeitanzeige)";
                                 // The display mode is stored as its integer value next to the
                                 // content. The report reads it back to choose between date, time
                                 // or both.
                                 iCommand.Parameters.Add(new SQLiteParameter("@Uhrzeitanzeige", (int)eingabe.DatumUhrzeitEingabeart));
                                 break;
-                            case (int)Feldarten.Textbereich:
+                            case (int)Feldarten.Textfeld:
                                 // Text areas store line breaks as "<br/>" instead of newlines. The
                                 // report converts its own line-break markers separately.
                                 iCommand.Parameters["@Inhalt"].Value = eingabe.Inhalt?.Replace(System.Environment.NewLine, "<br/>");
                                 iCommand.CommandText = columns + "Inhalt" + values + "@Inhalt)";
                                 break;
-                            case (int)Feldarten.Risikoermittlung:
+                            case (int)Feldarten.Entscheidungsfeld:
                                 iCommand.CommandText = columns + "Inhalt, Risiko" + values + "@Inhalt, @Risiko)";
                                 // A null risk is stored as NULL. Because of the nullable cast, it
                                 // never becomes 0.
@@ -536,14 +651,14 @@ namespace LANMEVEX.DAL
                         iCommand.CommandText = string.Empty;
                         switch ((int)bemerkung.Status)
                         {
-                            case (int)Stati.Geltungsbereich_neu:
+                            case (int)Stati.Neu:
                                 iCommand.CommandText = "INSERT INTO Eingabe(Eingabe_ID, Gruppe, Sortierung, Bemerkungen) VALUES (@ID, @Gruppe, @Sortierung, @Bemerkungen)";
                                 iCommand.Parameters.Add(new SQLiteParameter("@ID", bemerkung.ID));
                                 iCommand.Parameters.Add(new SQLiteParameter("@Gruppe", bemerkung.GruppenID));
                                 iCommand.Parameters.Add(new SQLiteParameter("@Sortierung", bemerkung.Sortierung));
                                 iCommand.Parameters.Add(new SQLiteParameter("@Bemerkungen", bemerkung.Bemerkungen));
                                 break;
-                            case (int)Stati.Geltungsbereich_geloescht:
+                            case (int)Stati.Geloescht:
                                 // A deletion status aborts the whole task, and any entries already
                                 // written stay in the file.
                                 throw new NotSupportedException();
@@ -832,7 +947,7 @@ namespace LANMEVEX.DAL
                                 Name = abfallarten["Name"].ToString(),
                                 Gefaehrdung = (Gefaehrdungspotentiale)Convert.ToInt32(abfallarten["Gefaehrdung_Wert"]),
                                 Sortierung = Convert.ToInt32(abfallarten["Sortierung"]),
-                                Status = Stati.Nicht_geaendert
+                                Status = Stati.Aktuell
                             };
 
                             gespeicherteAbfallarten.Add(abfallart);
@@ -886,7 +1001,7 @@ namespace LANMEVEX.DAL
                                 GefaehrdungOWOekotox = (Gefaehrdungspotentiale)Convert.ToInt32(branchen["GefaehrdungOWOekotox"]),
                                 GefaehrdungLuft = (Gefaehrdungspotentiale)Convert.ToInt32(branchen["GefaehrdungLuft"]),
                                 Sortierung = Convert.ToInt32(branchen["Sortierung"]),
-                                Status = Stati.Nicht_geaendert
+                                Status = Stati.Aktuell
                             };
 
                             gespeicherteBranchen.Add(branche);
@@ -940,7 +1055,7 @@ namespace LANMEVEX.DAL
                                 GefaehrdungOWOekotox = (Gefaehrdungspotentiale)Convert.ToInt32(schadstoffe["GefaehrdungOWOekotox"]),
                                 GefaehrdungLuft = (Gefaehrdungspotentiale)Convert.ToInt32(schadstoffe["GefaehrdungLuft"]),
                                 Sortierung = Convert.ToInt32(schadstoffe["Sortierung"]),
-                                Status = Stati.Nicht_geaendert
+                                Status = Stati.Aktuell
                             };
 
                             gespeicherteSchadstoffe.Add(schadstoff);
@@ -980,7 +1095,7 @@ namespace LANMEVEX.DAL
                     using (SQLiteCommand command = new SQLiteCommand(SQLiteDAL.SQLiteConnection))
                     {
                         // A status other than new, deleted or changed leaves the command text
-                        // empty.
+                        // empty, and the item is skipped.
                         switch ((int)abfallart.Status)
                         {
                             case (int)Stati.Neu:
@@ -1004,6 +1119,11 @@ namespace LANMEVEX.DAL
                                 command.Parameters.Add(new SQLiteParameter("@sortierung", abfallart.Sortierung));
                                 command.Parameters.Add(new SQLiteParameter("@ID", abfallart.ID));
                                 break;
+                        }
+
+                        if (string.IsNullOrEmpty(command.CommandText))
+                        {
+                            continue;
                         }
 
                         try
@@ -1076,6 +1196,11 @@ namespace LANMEVEX.DAL
                                 break;
                         }
 
+                        if (string.IsNullOrEmpty(command.CommandText))
+                        {
+                            continue;
+                        }
+
                         try
                         {
                             anzahlZeilen = command.ExecuteNonQuery();
@@ -1141,6 +1266,11 @@ namespace LANMEVEX.DAL
                                 break;
                         }
 
+                        if (string.IsNullOrEmpty(command.CommandText))
+                        {
+                            continue;
+                        }
+
                         try
                         {
                             anzahlZeilen = command.ExecuteNonQuery();
@@ -1187,7 +1317,7 @@ namespace LANMEVEX.DAL
                     command.ExecuteNonQuery();
 
                     // Only tabs marked as changed are written, and only their sort order.
-                    foreach (EingabeTab tab in vorlage.Abschnitte.Where(a => a.Status == Stati.Geaendert))
+                    foreach (EingabeTab tab in vorlage.Tabs.Where(a => a.Status == Stati.Geaendert))
                     {
                         command.Parameters.Clear();
                         // Tabs are matched by name, not by Rowid.
@@ -1602,14 +1732,14 @@ namespace LANMEVEX.DAL
 
                             switch (Convert.ToInt16(reader["_eingabe_feldfeldart"]))
                             {
-                                case (int)Feldarten.Auswahl:
-                                case (int)Feldarten.Risikoermittlung:
+                                case (int)Feldarten.Auswahlfeld:
+                                case (int)Feldarten.Entscheidungsfeld:
                                     eingabefeld.Inhalt = reader["_inhalt"].ToString();
                                     // A NULL risk stays null, so it is never read as level 0.
                                     eingabefeld.Risiko = Convert.IsDBNull(reader["_feldinhalt_risiko"]) ? (Risikostufen?)null : (Risikostufen)Convert.ToInt32(reader["_feldinhalt_risiko"]);
                                     break;
 
-                                case (int)Feldarten.DatumUhrzeitEingabe:
+                                case (int)Feldarten.DatumUhrzeitFeld:
                                     // NULL content leaves Inhalt null. A display mode outside the
                                     // three cases also leaves it null.
                                     if (!Convert.IsDBNull(reader["_inhalt"]))
@@ -1758,9 +1888,9 @@ namespace LANMEVEX.DAL
 
                                     break;
 
-                                case (int)Feldarten.ListeMehrfachauswahl:
+                                case (int)Feldarten.Mehrfachauswahlfeld:
                                     string werte2 = reader["_inhalt"].ToString();
-                                    var split2 = werte2.Split(';');
+                                    var split2 = werte2.Split('|');
                                     string zugriffswerte2 = string.Empty;
                                     var parameter2 = new List<SQLiteParameter>();
                                     foreach (string eintrag in split2)
@@ -1782,7 +1912,7 @@ namespace LANMEVEX.DAL
                                         // For multiple selections, the labels come from help
                                         // entries of the group that owns this field, limited to
                                         // the stored Rowids.
-                                        command1.CommandText = @"SELECT Beschriftung
+                                        command1.CommandText = @"SELECT Eingabehilfe.Beschriftung
                                                                             FROM Eingabehilfe
                                                                             LEFT JOIN Eingabe
                                                                             ON Eingabe.Gruppe = Eingabehilfe.EingabeGruppe
@@ -1808,7 +1938,7 @@ namespace LANMEVEX.DAL
 
                                     break;
 
-                                case (int)Feldarten.Textbereich:
+                                case (int)Feldarten.Textfeld:
                                     eingabefeld.Inhalt = reader["_inhalt"].ToString();
                                     // Line-break markers stored as entity text are replaced by a
                                     // "<br />" marker before escaping.

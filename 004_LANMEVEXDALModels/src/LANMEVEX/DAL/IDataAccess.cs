@@ -28,6 +28,7 @@ namespace LANMEVEX.DAL
         /// </summary>
         Task<IEnumerable<Eingabegruppe>> GibAlleEingabegruppenAsync(string tabID);
         Task<IEnumerable<Eingabe>> GibAlleEingabenAsync(string gruppenID);
+        Task<IEnumerable<Feld>> GibAlleFelderAsync(string eingabeID);
         Task SpeichereEingabenAsync(IEnumerable<Feld> eingaben);
         Task SpeichereBemerkungenAsync(IEnumerable<Eingabe> bemerkungen);
 
