@@ -12,7 +12,7 @@ namespace LANMEVEX.Core
         public Log(Type typeName)
         {
             _typeName = typeName.FullName;
-            _traceSwitch = IoC.Get<TraceSwitch>("LanmevexSwitch");
+            _traceSwitch = IoC.Get<TraceSwitch>("Logschalter");
         }
 
         public void Info(string format, params object[] args)

@@ -14,11 +14,6 @@ namespace LANMEVEX.Tests
 {
     public class DataAccessTests
     {
-        private static async Task<Feld> GibFeld(IDataAccess dataAccess, string eingabeID)
-        {
-            return (await dataAccess.GibAlleFelderAsync(eingabeID)).Single();
-        }
-
         private static object Wert(string sql)
         {
             return SQLiteDAL.ExecuteScalar(sql);
@@ -70,25 +65,25 @@ namespace LANMEVEX.Tests
                 var eingaben = (await da.GibAlleEingabenAsync(gruppe.Name)).ToList();
                 Assert.Equal(new[] { "Nutzung:", "Art des Gewerbes:" }, eingaben.Select(e => e.Beschriftung));
 
-                Feld nutzung = await GibFeld(da, eingaben[0].ID);
+                Feld nutzung = await datei.GibFeld(eingaben[0].ID);
                 Assert.Equal(Feldarten.Auswahlfeld, nutzung.Feldart);
                 Assert.Equal(new[] { "Wohnen", "Gewerbe", "Industrie" }, nutzung.Auswahlmoeglichkeiten.Select(a => a.Text));
                 Assert.True(nutzung.BewirktAnzeigeausnahme && nutzung.IstPflicht && nutzung.Anzeigen);
                 Assert.Null(nutzung.Wert);
                 Assert.Equal(Stati.Aktuell, nutzung.Status);
 
-                Feld gewerbe = await GibFeld(da, eingaben[1].ID);
+                Feld gewerbe = await datei.GibFeld(eingaben[1].ID);
                 Assert.False(gewerbe.Anzeigen);
                 Assert.Equal(Anzeigeausnahmeregeln.AlleRegelnMuessenZutreffen, gewerbe.Anzeigeausnahmeregel);
                 var ausnahme = Assert.Single(gewerbe.Anzeigeausnahmen);
                 Assert.Equal(nutzung.ID, ausnahme.ID);
                 Assert.Equal("Gewerbe", ausnahme.Wert);
 
-                Assert.Equal(new[] { "Sand", "Kies", "Lehm" }, (await GibFeld(da, "11")).Auswahlmoeglichkeiten.Select(a => a.Text));
-                Assert.Equal(new Risikostufen?[] { Risikostufen.MindertRisiko, Risikostufen.ErhoehtRisiko }, (await GibFeld(da, "12")).Auswahlmoeglichkeiten.Select(a => a.Risiko));
-                Assert.Equal("Chemische Industrie", (await GibFeld(da, "3")).Auswahlmoeglichkeiten[0].ID);
-                Assert.Equal(Pfade.Grundwasser, (await GibFeld(da, "4")).Pfad);
-                Assert.Equal(DatumUhrzeitEingabeart.NurDatum, (await GibFeld(da, "2")).DatumUhrzeitEingabeart);
+                Assert.Equal(new[] { "Sand", "Kies", "Lehm" }, (await datei.GibFeld("11")).Auswahlmoeglichkeiten.Select(a => a.Text));
+                Assert.Equal(new Risikostufen?[] { Risikostufen.MindertRisiko, Risikostufen.ErhoehtRisiko }, (await datei.GibFeld("12")).Auswahlmoeglichkeiten.Select(a => a.Risiko));
+                Assert.Equal("Chemische Industrie", (await datei.GibFeld("3")).Auswahlmoeglichkeiten[0].ID);
+                Assert.Equal(Pfade.Grundwasser, (await datei.GibFeld("4")).Pfad);
+                Assert.Equal(DatumUhrzeitEingabeart.NurDatum, (await datei.GibFeld("2")).DatumUhrzeitEingabeart);
             }
         }
 
@@ -98,9 +93,9 @@ namespace LANMEVEX.Tests
             using (var datei = new Vorlagendatei())
             {
                 var da = datei.DataAccess;
-                Feld text = await GibFeld(da, "1");
-                Feld datum = await GibFeld(da, "2");
-                Feld entscheidung = await GibFeld(da, "12");
+                Feld text = await datei.GibFeld("1");
+                Feld datum = await datei.GibFeld("2");
+                Feld entscheidung = await datei.GibFeld("12");
                 text.Wert = "Zeile 1" + Environment.NewLine + "Zeile 2";
                 datum.Wert = new DateTime(2026, 5, 4, 13, 30, 0).ToString(CultureInfo.InvariantCulture);
                 entscheidung.Wert = "Unversiegelt";
@@ -111,9 +106,9 @@ namespace LANMEVEX.Tests
                 Assert.Equal("Zeile 1<br/>Zeile 2", Wert("SELECT Inhalt FROM Eingabe_Feld_Inhalt WHERE Eingabe_Feld = 1"));
                 Assert.Equal(1L, Wert("SELECT Uhrzeitanzeige FROM Eingabe_Feld_Inhalt WHERE Eingabe_Feld = 2"));
                 Assert.Equal(4L, Wert("SELECT Risiko FROM Eingabe_Feld_Inhalt WHERE Eingabe_Feld = 12"));
-                Assert.Equal(text.Wert, (await GibFeld(da, "1")).Wert);
-                Assert.Equal(datum.Wert, (await GibFeld(da, "2")).Wert);
-                Assert.Equal(Risikostufen.ErhoehtRisiko, (await GibFeld(da, "12")).Risiko);
+                Assert.Equal(text.Wert, (await datei.GibFeld("1")).Wert);
+                Assert.Equal(datum.Wert, (await datei.GibFeld("2")).Wert);
+                Assert.Equal(Risikostufen.ErhoehtRisiko, (await datei.GibFeld("12")).Risiko);
 
                 // Ein zweites Speichern ersetzt den Inhalt.
                 entscheidung.Wert = "Versiegelt";
@@ -275,10 +270,10 @@ namespace LANMEVEX.Tests
             using (var datei = new Vorlagendatei())
             {
                 var da = datei.DataAccess;
-                Feld nutzung = await GibFeld(da, "9");
-                Feld boden = await GibFeld(da, "11");
-                Feld entscheidung = await GibFeld(da, "12");
-                Feld datum = await GibFeld(da, "2");
+                Feld nutzung = await datei.GibFeld("9");
+                Feld boden = await datei.GibFeld("11");
+                Feld entscheidung = await datei.GibFeld("12");
+                Feld datum = await datei.GibFeld("2");
                 nutzung.Wert = "Gewerbe";
                 boden.Wert = boden.Auswahlmoeglichkeiten[0].ID + "|" + boden.Auswahlmoeglichkeiten[2].ID;
                 entscheidung.Wert = "Versiegelt";

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Caliburn.Micro;
 using LANMEVEX.DAL;
 using Xunit;
 
@@ -32,6 +33,25 @@ namespace LANMEVEX.Tests
         public string Pfad { get; }
 
         public DataAccess DataAccess { get; }
+
+        /// <summary>
+        /// IoC über einen Container mit Ereignis-Aggregator und dieser Datei, wie der Bootstrapper ihn füllt.
+        /// </summary>
+        public SimpleContainer RegistriereContainer()
+        {
+            var container = new SimpleContainer();
+            container.Singleton<IEventAggregator, EventAggregator>();
+            container.Instance<IDataAccess>(DataAccess);
+            IoC.GetInstance = container.GetInstance;
+            IoC.GetAllInstances = typ => container.GetAllInstances(typ, null);
+            IoC.BuildUp = container.BuildUp;
+            return container;
+        }
+
+        public async System.Threading.Tasks.Task<DAL.Models.Feld> GibFeld(string eingabeID)
+        {
+            return System.Linq.Enumerable.Single(await DataAccess.GibAlleFelderAsync(eingabeID));
+        }
 
         public void Dispose()
         {

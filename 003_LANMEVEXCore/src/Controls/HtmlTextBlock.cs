@@ -57,7 +57,7 @@ namespace LANMEVEX.Core.Controls
                     if (bodyList.Length == 1)
                     {
                         if (bodyList.Item(0).HasChildNodes())
-                            for (int i = 0; i < bodyList.Item(0).ChildNodes.Length; i += 2)
+                            for (int i = 0; i < bodyList.Item(0).ChildNodes.Length; i++)
                                 LadeHtmlText(bodyList.Item(0).ChildNodes.Item(i), null);
                     }
                 }

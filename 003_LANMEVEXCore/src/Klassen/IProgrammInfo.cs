@@ -1,7 +1,5 @@
 using LANMEVEX.DAL;
 using LANMEVEX.DAL.Models;
-using LANMEVEX.DAL.Repositories;
-using LANMEVEX.DAL.Services;
 using System;
 using System.Windows;
 

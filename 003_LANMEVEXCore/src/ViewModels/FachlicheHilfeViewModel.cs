@@ -6,6 +6,7 @@ namespace LANMEVEX.Core.ViewModels
     using LANMEVEX.DAL;
     using System.Collections.Concurrent;
     using System.Linq;
+    using System.Threading;
     using System.Threading.Tasks;
 
     /// <summary>
@@ -63,7 +64,7 @@ namespace LANMEVEX.Core.ViewModels
             }
         }
 
-        public void Handle(EingabeTabAktiviertMessage message)
+        public async Task HandleAsync(EingabeTabAktiviertMessage message, CancellationToken cancellationToken)
         {
             this.log.Info($"{nameof(EingabeTabAktiviertMessage)} in {nameof(FachlicheHilfeViewModel)} gehandelt.");
 
@@ -78,14 +79,13 @@ namespace LANMEVEX.Core.ViewModels
         /// Reads Eingabegruppen without a null check, so an EingabeTabAktiviertMessage must have
         /// been handled first.
         /// </summary>
-        public void Handle(FocusGeaendertMessage message)
+        public async Task HandleAsync(FocusGeaendertMessage message, CancellationToken cancellationToken)
         {
             this.log.Info($"{nameof(FocusGeaendertMessage)} in {nameof(FachlicheHilfeViewModel)} gehandelt.");
 
-            // Matches by the display rule id; if several inputs share it, the first in group order
-            // wins.
+            // Matches by the input ID; if several inputs share it, the first in group order wins.
             var eingabe = this.Eingabegruppen.SelectMany(d => d.Eingaben, (d, e) => new { eingabegruppe = d, eingabe = e })
-                .Where(d => d.eingabe.GenInfo.EinblendenRegel.Id == message.EinblendenRegelId)
+                .Where(d => d.eingabe.Eingabe.ID == message.ID)
                 .Select(d => d.eingabe)
                 .FirstOrDefault();
 

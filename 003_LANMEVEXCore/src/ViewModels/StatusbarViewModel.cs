@@ -3,6 +3,8 @@ using LANMEVEX.Core.Messages;
 using LANMEVEX.Core.ViewModels.Eingabe;
 using LANMEVEX.DAL;
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace LANMEVEX.Core.ViewModels
 {
@@ -104,7 +106,7 @@ namespace LANMEVEX.Core.ViewModels
 
         #region IHandle
         
-        public void Handle(DateiGeoeffnetMessage message)
+        public async Task HandleAsync(DateiGeoeffnetMessage message, CancellationToken cancellationToken)
         {         
             // Path and name joined with a backslash, e.g. Pfad "C:\Daten" and Name "a.xml" give
             // "C:\Daten\a.xml".
@@ -122,7 +124,7 @@ namespace LANMEVEX.Core.ViewModels
                 GespeichertAm = "Letzte Sicherung: NIEMALS";
         }
 
-        public void Handle(DateiGeschlossenMessage message)
+        public async Task HandleAsync(DateiGeschlossenMessage message, CancellationToken cancellationToken)
         {
             // Clearing both fields returns the bar to its no-file state.
             StatusText = _standardStatusText;
@@ -130,7 +132,7 @@ namespace LANMEVEX.Core.ViewModels
             GespeichertAm = null;
         }
 
-        public void Handle(DateiGespeichertMessage message)
+        public async Task HandleAsync(DateiGespeichertMessage message, CancellationToken cancellationToken)
         {
             // Same display as after opening, so a save refreshes path, version and save time.
             StatusText = $"{message.Datei.Pfad}\\{message.Datei.Name}";

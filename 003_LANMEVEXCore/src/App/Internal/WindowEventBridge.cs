@@ -25,7 +25,7 @@ namespace App.Internal
 
 			if (activatable != null)
 			{
-				activatable.Activate();
+				activatable.ActivateAsync();
 			}
 
 			var deactivatable = viewModel as IDeactivate;

@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using System.Threading;
 using System.Threading.Tasks;
 using LANMEVEX.DAL;
 using System.Collections.ObjectModel;
@@ -12,7 +13,7 @@ using LANMEVEX.Core.Klassen;
 
 namespace LANMEVEX.Core.ViewModels.Eingabe
 {
-    public partial class DateneingabeViewModel : Conductor<IScreen>.Collection.OneActive
+    public abstract partial class DateneingabeViewModel : Conductor<IScreen>.Collection.OneActive
     {
         #region Fields
 
@@ -50,7 +51,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
 
             // Stays true until every tab reports IstInitialisiert; see Tab_PropertyChanged.
             DateiWirdGeladen = true;
-            this.TryActivate();
+            ScreenExtensions.TryActivateAsync(this);
         }
 
         ~DateneingabeViewModel()
@@ -91,6 +92,11 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
 
         #region Öffentliche Methoden
 
+        /// <summary>
+        /// Speichert die Änderungen; liefert, ob das gelungen ist.
+        /// </summary>
+        public abstract Task<bool> SpeichernAsync();
+
         #endregion
 
         #region Interface-Implementationen
@@ -124,8 +130,10 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
         /// unchanged. Otherwise the user is asked. On confirm, the callback receives the result of
         /// SpeichernAsync. On decline, it receives true and the changes are discarded.
         /// </summary>
-        public override void CanClose(Action<bool> callback)
+        public override Task<bool> CanCloseAsync(CancellationToken cancellationToken = default(CancellationToken))
         {
+            var ergebnis = new TaskCompletionSource<bool>();
+            Action<bool> callback = ergebnis.SetResult;
             var canClose = false;
 
             // allgemeine Daten
@@ -149,6 +157,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
             }
             else
                 callback(canClose);
+            return ergebnis.Task;
         }
 
         private void Tab_PropertyChanged(object sender, PropertyChangedEventArgs e)

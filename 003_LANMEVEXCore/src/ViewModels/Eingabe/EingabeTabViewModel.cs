@@ -2,6 +2,7 @@ using Caliburn.Micro;
 using LANMEVEX.DAL;
 using LANMEVEX.DAL.Models;
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using System.ComponentModel;
 using LANMEVEX.Core.Messages;
@@ -102,7 +103,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
             // whose load returns no groups receives none, so it stays uninitialised.
             Eingabegruppen.IsNotifying = false;
 
-            var x = _dataAccess.GibAlleEingabegruppenAsync(_tab.ID)
+            var x = _dataAccess.GibAlleEingabegruppenAsync(_tab.Name)
                 .ContinueWith(t =>
                 {
                     if (t.IsFaulted)
@@ -151,20 +152,20 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
             Eingabegruppen.Add(gruppevm);
         }
 
-        protected override void OnActivate()
+        protected override Task OnActivateAsync(CancellationToken cancellationToken)
         {
             _log.Info("Tab '" + DisplayName + "' mit Titel '" + Titel + " wurde aktiviert");
             // Publishes the groups on every activation, not just the first.
-            _eventAggregator.PublishOnUIThread(new EingabeTabAktiviertMessage(Eingabegruppen));
+            return _eventAggregator.PublishOnUIThreadAsync(new EingabeTabAktiviertMessage(Eingabegruppen));
         }
 
-        public override void CanClose(Action<bool> callback)
+        public override Task<bool> CanCloseAsync(CancellationToken cancellationToken = default(CancellationToken))
         {
             // Refuses to close when any group has changes; no prompt is shown here.
             var canClose = Eingabegruppen.Where(x => x.HatAenderungen).Count() > 0 == false;
 
             _log.Info($"{this.DisplayName} mit Titel '{Titel}' CanClose = {canClose}");
-            callback(canClose);
+            return Task.FromResult(canClose);
         }
 
         private void Eingabegruppe_PropertyChanged(object sender, PropertyChangedEventArgs e)

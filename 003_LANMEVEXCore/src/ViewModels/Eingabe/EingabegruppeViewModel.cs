@@ -91,7 +91,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
             // success branch below.
             Eingaben.IsNotifying = false;
 
-            _dataAccess.GibAlleEingabenAsync(_gruppe.ID)
+            _dataAccess.GibAlleEingabenAsync(_gruppe.Name)
                 .ContinueWith(t =>
                 {
                     if (t.IsFaulted)
@@ -141,7 +141,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
 
         #region Private Methoden
 
-        protected void erzeugeEingabe(Eingabe eingabe)
+        protected void erzeugeEingabe(DAL.Models.Eingabe eingabe)
         {
             IEingabeViewModel eingabevm = IoC.Get<IEingabeViewModel>();
             eingabevm.Initialisieren(eingabe);

@@ -1,8 +1,6 @@
 using Caliburn.Micro;
 using LANMEVEX.DAL;
 using LANMEVEX.DAL.Models;
-using LANMEVEX.DAL.Repositories;
-using LANMEVEX.DAL.Services;
 
 namespace LANMEVEX.Core.ViewModels.Eingabe
 {

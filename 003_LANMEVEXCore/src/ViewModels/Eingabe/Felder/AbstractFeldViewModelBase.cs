@@ -5,6 +5,8 @@ using LANMEVEX.DAL.Models;
 using System;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
 {
@@ -138,7 +140,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
                     viewModel = new AbfallartenViewModel(feld);
                     break;
 
-                case Feldarten.Schadstofffeld:
+                case Feldarten.Schadstoffefeld:
                     viewModel = new SchadstoffeViewModel(feld);
                     break;
 
@@ -162,15 +164,15 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
                     viewModel = new DatumUhrzeitFeldViewModel(feld);
                     break;
 
-                case Feldarten.Branchengefaehrdungspotential:
+                case Feldarten.Branchengefaehrdungspotentialfeld:
                     viewModel = new BranchengefaehrdungspotentialViewModel(feld, IoC.Get<IDataAccess>());
                     break;
 
-                case Feldarten.Abfallartengefaehrdungspotential:
+                case Feldarten.Abfallartengefaehrdungspotentialfeld:
                     viewModel = new AbfallartengefaehrdungspotentialViewModel(feld, IoC.Get<IDataAccess>());
                     break;
 
-                case Feldarten.Schadstoffegefaehrdungspotential:
+                case Feldarten.Schadstoffegefaehrdungspotentialfeld:
                     viewModel = new SchadstoffegefaehrdungspotentialViewModel(feld, IoC.Get<IDataAccess>());
                     break;
             }
@@ -210,7 +212,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
         /// Every message leads to a re-evaluation from the IstWahr flags, even when it comes from a
         /// field that is not listed in Anzeigeausnahmen.
         /// </summary>
-        public void Handle(EingabewertGeaendertMessage message)
+        public async Task HandleAsync(EingabewertGeaendertMessage message, CancellationToken cancellationToken)
         {
             // Sichtbarkeit?! (Anzeigeausnahme)?!
             if (_eingabefeld.Anzeigeausnahmen.Count > 0)
@@ -236,7 +238,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
                 // visibility unchanged.
                 switch (_eingabefeld.Anzeigeausnahmeregel)
                 {
-                    case Anzeigeausnahmeregeln.Oder:
+                    case Anzeigeausnahmeregeln.AlleRegelnMuessenZutreffen:
                         // Oder...
                         if (_eingabefeld.Anzeigeausnahmen.Count
                             == _eingabefeld.Anzeigeausnahmen.Where(e => e.IstWahr).Count())
@@ -253,7 +255,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
                         }
                         break;
 
-                    case Anzeigeausnahmeregeln.Und:
+                    case Anzeigeausnahmeregeln.MindestensEineRegelMussZutreffen:
                         // Und...
                         if (_eingabefeld.Anzeigeausnahmen.Count(e => e.IstWahr) > 0)
                         {
@@ -276,7 +278,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
 
         #region IHandle<DateiGeoeffnetMessage>
 
-        public void Handle(DateiGeoeffnetMessage message)
+        public async Task HandleAsync(DateiGeoeffnetMessage message, CancellationToken cancellationToken)
         {
             if (_eingabefeld.BewirktAnzeigeausnahme)
             {

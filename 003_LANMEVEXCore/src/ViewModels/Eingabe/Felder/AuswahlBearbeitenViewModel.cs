@@ -102,7 +102,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
         {
             // Rebuilding after closing puts newly checked items at the top the next time the list
             // is shown.
-            TryClose();
+            TryCloseAsync();
             FilterItems();
         }
 

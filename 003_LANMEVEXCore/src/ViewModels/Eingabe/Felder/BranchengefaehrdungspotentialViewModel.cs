@@ -1,3 +1,5 @@
+using System.Threading;
+using System.Threading.Tasks;
 using Caliburn.Micro;
 using LANMEVEX.Core.Messages;
 using LANMEVEX.DAL;
@@ -46,7 +48,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
         /// Fields without Pfad keep their value. Setting Wert goes through the base change
         /// handling, so dependent fields may be notified.
         /// </summary>
-        async public void Handle(BranchenauswahlGeaendertMessage message)
+        async public Task HandleAsync(BranchenauswahlGeaendertMessage message, CancellationToken cancellationToken)
         {
             if (Feld.Pfad != null)
             {

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Caliburn.Micro;
 using LANMEVEX.Core.Messages;
 using LANMEVEX.DAL;
@@ -32,7 +34,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
             }
         }
 
-        public async void Handle(SchadstoffeauswahlGeaendertMessage message)
+        public async Task HandleAsync(SchadstoffeauswahlGeaendertMessage message, CancellationToken cancellationToken)
         {
             // Fields without Pfad ignore the message. Otherwise each message overwrites Wert with
             // the result for the listed pollutants.
