@@ -73,11 +73,11 @@ namespace LANMEVEX.Reports.FachlicheHilfe {
             // 
             // Datenquelle
             // 
-            this.Datenquelle.DataMember = "LadeFachlicheHilfeInfoAbschnitte";
+            this.Datenquelle.DataMember = "GibFachlicheHilfe";
             this.Datenquelle.DataSource = typeof(LANMEVEX.DAL.DataAccess);
             this.Datenquelle.Name = "Datenquelle";
             this.Datenquelle.Parameters.AddRange(new Telerik.Reporting.ObjectDataSourceParameter[] {
-            new Telerik.Reporting.ObjectDataSourceParameter("useCache", typeof(bool), "=True")});
+            new Telerik.Reporting.ObjectDataSourceParameter("istImDesignModus", typeof(bool), "=False")});
             // 
             // pageFooter
             // 

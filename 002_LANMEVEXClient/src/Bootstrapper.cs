@@ -24,7 +24,6 @@ using LANMEVEX.DAL;
 
 using Telerik.ReportViewer.Wpf;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.TabControl;
 
 namespace LANMEVEX.Client
 {
@@ -129,7 +128,7 @@ namespace LANMEVEX.Client
             // aggregator and data access are shared.
             _container.PerRequest<ShellViewModel>();
 
-            var dateneingabeViewModel = _container.PerRequest<DateneingabeViewModel>();
+            var dateneingabeViewModel = _container.PerRequest<LANMEVEX.Client.ViewModels.Eingabe.DateneingabeViewModel>();
             _container.PerRequest<IEingabeTabViewModel, EingabeTabViewModel>();
             var eingabegruppeViewModel = _container.PerRequest<IEingabegruppeViewModel, EingabegruppeViewModel>();
             var eingabeViewModel = _container.PerRequest<IEingabeViewModel, EingabeViewModel>();
@@ -152,7 +151,7 @@ namespace LANMEVEX.Client
 
         protected override IEnumerable<object> GetAllInstances(Type service)
         {
-            return _container.GetAllInstances(service);
+            return _container.GetAllInstances(service, null);
         }
 
         protected override void BuildUp(object instance)

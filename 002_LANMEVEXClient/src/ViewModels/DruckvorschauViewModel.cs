@@ -19,6 +19,19 @@ namespace LANMEVEX.Client.ViewModels
         private ITextResources _textResources;
         #endregion
 
+        #region Constructors
+        /// <summary>
+        /// Shows the given report with the viewer's German texts.
+        /// </summary>
+        public DruckvorschauViewModel(ReportSource reportSource)
+        {
+            _log = LogManager.GetLog(GetType());
+            ReportSource = reportSource;
+            TextResources = IoC.Get<ITextResources>();
+            DisplayName = "Druckvorschau";
+        }
+        #endregion
+
         #region Properties
         public ReportSource ReportSource
         {

@@ -12,6 +12,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 
 namespace LANMEVEX.Client.ViewModels {
@@ -170,12 +172,12 @@ namespace LANMEVEX.Client.ViewModels {
         /// Wird im Menü Neu angezeigt. Es wird nach dem Dateiname gefragt,
         /// unter dem Datei gespeichert werden soll.
         /// </remarks>
-        public void Neu() {
+        public async void Neu() {
             _log.Info($"{nameof(Neu)}()");
 
             // InputViewModel löschen, aber bestätigen lassen
             if (Eingabe is DateneingabeViewModel) {
-                (Eingabe as DateneingabeViewModel).CanClose(BeiNeu);
+                BeiNeu(await (Eingabe as DateneingabeViewModel).CanCloseAsync());
             }
 
             bool? result = _saveFileDialog.ShowDialog();
@@ -215,12 +217,12 @@ namespace LANMEVEX.Client.ViewModels {
         /// Es wird nach dem Dateiname der Datei gefragt, die geöffnet werden
         /// soll.
         /// </remarks>
-        public void Oeffnen() {
+        public async void Oeffnen() {
             _log.Info($"{nameof(Oeffnen)}(), STRG+O");
 
             // InputViewModel löschen, aber bestätigen lassen
             if (Eingabe is DateneingabeViewModel) {
-                (Eingabe as DateneingabeViewModel).CanClose(BeiOeffnen);
+                BeiOeffnen(await (Eingabe as DateneingabeViewModel).CanCloseAsync());
             }
 
             bool? result = _openFileDialog.ShowDialog();
@@ -288,11 +290,11 @@ namespace LANMEVEX.Client.ViewModels {
         /// <remarks>
         /// Wird im Menü Datei angezeigt.
         /// </remarks>
-        public void Schliessen() {
+        public async void Schliessen() {
             _log.Info($"{nameof(Schliessen)}()");
 
             if (Eingabe is DateneingabeViewModel) {
-                (Eingabe as DateneingabeViewModel).CanClose(BeiSchliessen);
+                BeiSchliessen(await (Eingabe as DateneingabeViewModel).CanCloseAsync());
             }
         }
 
@@ -304,7 +306,7 @@ namespace LANMEVEX.Client.ViewModels {
         /// </remarks>
         public void Beenden() {
             _log.Info($"{nameof(Beenden)}()");
-            TryClose();
+            TryCloseAsync();
         }
 
         /// <summary>
@@ -384,13 +386,15 @@ namespace LANMEVEX.Client.ViewModels {
         }
 
         /// <inheritdoc/>
-        public override void CanClose(Action<Boolean> callback) {
+        public override Task<bool> CanCloseAsync(CancellationToken cancellationToken = default(CancellationToken)) {
+            var ergebnis = new TaskCompletionSource<bool>();
+            Action<Boolean> callback = ergebnis.SetResult;
             // The window may only close once the open input agrees, which may involve asking about
             // unsaved changes; its answer is passed on unchanged.
             if (Eingabe is DateneingabeViewModel) {
                 _log.Info($" - aktuelle Eingabe ist DateneingabeViewModel");
-                (Eingabe as DateneingabeViewModel).CanClose(ChildCanClose => {
-                    callback(ChildCanClose);
+                (Eingabe as DateneingabeViewModel).CanCloseAsync().ContinueWith(ChildCanClose => {
+                    callback(ChildCanClose.Result);
                 });
             } else {
                 _log.Info($" - aktuelle Eingabe<{Eingabe}>" +
@@ -399,24 +403,25 @@ namespace LANMEVEX.Client.ViewModels {
                 // Without an open input nothing can be lost, so closing is always allowed.
                 callback(true);
             }
+            return ergebnis.Task;
         }
         #endregion protected/interne Methoden
 
         #region Ereignisse
 
-        public void Handle(DateiGeoeffnetMessage message) {
+        public async Task HandleAsync(DateiGeoeffnetMessage message, CancellationToken cancellationToken) {
             // The title is the base title plus the file name; the unsaved-changes mark is dropped
             // because the title is set anew.
             DisplayName = Strings.LanmevexKnuspeln + message.Datei.Name;
             DateiGeoeffnet = true;
         }
 
-        public void Handle(DateiGeschlossenMessage message) {
+        public async Task HandleAsync(DateiGeschlossenMessage message, CancellationToken cancellationToken) {
             DisplayName = Strings.LanmevexKnuspeln;
             DateiGeoeffnet = false;
         }
 
-        public void Handle(BewertungGeaendertMessage message) {
+        public async Task HandleAsync(BewertungGeaendertMessage message, CancellationToken cancellationToken) {
             // The mark is appended at most once, however many change messages arrive before the
             // next save.
             if (!DisplayName.EndsWith(Strings.SternGeaendert)) {
@@ -424,12 +429,12 @@ namespace LANMEVEX.Client.ViewModels {
             }
         }
 
-        public void Handle(DateiGespeichertMessage message) {
+        public async Task HandleAsync(DateiGespeichertMessage message, CancellationToken cancellationToken) {
             // Saving rebuilds the title without the mark.
             DisplayName = Strings.LanmevexKnuspeln + message.Datei.Name;
         }
 
-        public void Handle(FehlerMessage message) {
+        public async Task HandleAsync(FehlerMessage message, CancellationToken cancellationToken) {
             _windowManager.Alert(Strings.SchwererFehler, message.Fehler);
         }
 
@@ -445,7 +450,7 @@ namespace LANMEVEX.Client.ViewModels {
                 Eingabe = null;
                 bool geschlossen = _dataAccess.DateiSchliessen();
                 NotifyOfPropertyChange(() => Eingabe);
-                _eventAggregator.PublishOnUIThread(new DateiGeschlossenMessage());
+                _eventAggregator.PublishOnUIThreadAsync(new DateiGeschlossenMessage());
             }
         }
 
@@ -455,7 +460,7 @@ namespace LANMEVEX.Client.ViewModels {
                 Eingabe = null;
                 _dataAccess.DateiSchliessen();
                 NotifyOfPropertyChange(() => Eingabe);
-                _eventAggregator.PublishOnUIThread(new DateiGeschlossenMessage());
+                _eventAggregator.PublishOnUIThreadAsync(new DateiGeschlossenMessage());
             }
         }
 
@@ -465,7 +470,7 @@ namespace LANMEVEX.Client.ViewModels {
                 Eingabe = null;
                 bool geschlossen = _dataAccess.DateiSchliessen();
                 NotifyOfPropertyChange(() => Eingabe);
-                _eventAggregator.PublishOnUIThread(new DateiGeschlossenMessage());
+                _eventAggregator.PublishOnUIThreadAsync(new DateiGeschlossenMessage());
             }
         }
 

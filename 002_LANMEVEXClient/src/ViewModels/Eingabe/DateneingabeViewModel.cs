@@ -8,8 +8,6 @@ using System.Windows;
 using Caliburn.Micro;
 using LANMEVEX.Client.Messages;
 using LANMEVEX.Client.Models;
-using LANMEVEX.Client.Services;
-using LANMEVEX.Client.Telerik;
 using LANMEVEX.Core.Klassen;
 using LANMEVEX.Core.Messages;
 using LANMEVEX.Core.PDF;
@@ -37,16 +35,16 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 				// Fields of an entry without changes are skipped whatever their own status.
 				List<DAL.Models.Feld> gespeicherteFelder = Items.SelectMany(s => ((EingabeTabViewModel)s).Eingabegruppen)
 					.SelectMany(g => g.Eingaben).Where(e => e.HatAenderungen).SelectMany(e => e.Felder)
-					.Where(f => f.Feld.Status == EnumObjektStatus.Geaendert).Select(f => f.Feld).ToList();
+					.Where(f => f.Feld.Status == Stati.Geaendert).Select(f => f.Feld).ToList();
 				await _dataAccess.SpeichereEingabenAsync(gespeicherteFelder);
 				List<DAL.Models.Eingabe> gespeicherteBemerkungen = Items.SelectMany(s => ((EingabeTabViewModel)s).Eingabegruppen)
 					.SelectMany(g => g.Eingaben)
-					.Where(e => e.HatAenderungen && e.Eingabe.Status == EnumObjektStatus.Geaendert).Select(e => e.Eingabe)
+					.Where(e => e.HatAenderungen && e.Eingabe.Status == Stati.Geaendert).Select(e => e.Eingabe)
 					.ToList();
 				await _dataAccess.SpeichereBemerkungenAsync(gespeicherteBemerkungen);
 				// The saved message goes out only after both saves succeed. Any exception skips it
 				// and makes the method return false.
-				_eventAggregator.PublishOnUIThread(new DateiGespeichertMessage(_dataAccess.Datei));
+				_eventAggregator.PublishOnUIThreadAsync(new DateiGespeichertMessage(_dataAccess.Datei));
 				_log.Info("Die Eingaben wurden erfolgreich gespeichert");
 				return true;
 			}
@@ -54,7 +52,7 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 			{
 				_log.Error(ex);
 				var message = $"Ein Fehler ist aufgetreten:{Environment.NewLine}{ex}";
-				_eventAggregator.PublishOnUIThread(new FehlerMessage(message));
+				_eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(message));
 				return false;
 			}
 		}
@@ -171,11 +169,11 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 							PdfExportService pdfExport = new PdfExportService();
 							// The existing file is deleted first because FileMode.CreateNew throws
 							// when the file already exists.
-							if (File.Exists(_saveFileDialog.FilenameFullPfad))
+							if (File.Exists(_saveFileDialog.FileName))
 							{
-								File.Delete(_saveFileDialog.FilenameFullPfad);
+								File.Delete(_saveFileDialog.FileName);
 							}
-							using (FileStream fstream = new FileStream(_saveFileDialog.FilenameFullPfad, FileMode.CreateNew))
+							using (FileStream fstream = new FileStream(_saveFileDialog.FileName, FileMode.CreateNew))
 							{
 								pdfExport.GeneratePdfRadsch(_dataAccess, fstream);
 							}
@@ -185,7 +183,7 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 						{
 							string message = $"Fehler beim Erstellen der PDF Datei: {Environment.NewLine}{ex}";
 							_log.Error(ex);
-							_eventAggregator.PublishOnUIThread(new FehlerMessage(message));
+							_eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(message));
 						}
 						finally
 						{
@@ -196,13 +194,13 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 					{
 						try
 						{
-							Process.Start(_saveFileDialog.FilenameFullPfad);
+							Process.Start(_saveFileDialog.FileName);
 						}
 						catch (Exception ex)
 						{
 							var message = $"Der Standardbrowser konnte nicht geöffnet werden!";
 							_log.Error(ex);
-							_eventAggregator.PublishOnUIThread(new FehlerMessage(message));
+							_eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(message));
 						}
 
 					}, _uiContext);
