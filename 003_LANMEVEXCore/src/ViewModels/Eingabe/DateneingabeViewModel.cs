@@ -122,6 +122,9 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
                             vm.Initialisieren(model);
                             Items.Add(vm);
                         }
+
+                        Items.IsNotifying = true;
+                        Items.Refresh();
                     }, _uiContext);
         }
 

@@ -119,6 +119,9 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
                         {
                             erzeugeEingabegruppe(gruppe);
                         }
+
+                        Eingabegruppen.IsNotifying = true;
+                        Eingabegruppen.Refresh();
                     }
                 }).ContinueWith(t =>
                 {

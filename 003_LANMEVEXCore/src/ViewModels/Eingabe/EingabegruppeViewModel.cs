@@ -124,6 +124,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
                     else
                     {
                         Eingaben.IsNotifying = true;
+                        Eingaben.Refresh();
                         IstInitialisiert = true;
                         _log.Info($"Alle Eingaben der Eingabegruppe '{_gruppe.Name}' wurden von der Datenbank geladen");
                         // The setter raises nothing, so this explicit notification is what the tab
