@@ -24,7 +24,8 @@ namespace LANMEVEX.DAL
 
         Task<IEnumerable<EingabeTab>> GibAlleTabsAsync();
         /// <summary>
-        /// Groups are looked up by tab ID, and inputs by group ID.
+        /// Groups are looked up by their tab's name, inputs by their group's name and fields by their
+        /// input's ID.
         /// </summary>
         Task<IEnumerable<Eingabegruppe>> GibAlleEingabegruppenAsync(string tabID);
         Task<IEnumerable<Eingabe>> GibAlleEingabenAsync(string gruppenID);

@@ -232,10 +232,10 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
                     }
                 }
 
-                // Under Oder the default Anzeigen is inverted only when every exception is true.
-                // Under Und one true exception is enough. Example: with three exceptions and two
-                // of them true, Oder keeps the default and Und inverts it. Any other rule leaves
-                // visibility unchanged.
+                // Under AlleRegelnMuessenZutreffen the default Anzeigen is inverted only when every
+                // exception is true. Under MindestensEineRegelMussZutreffen one true exception is
+                // enough. Example: with three exceptions and two of them true, the first keeps the
+                // default and the second inverts it. Any other rule leaves visibility unchanged.
                 switch (_eingabefeld.Anzeigeausnahmeregel)
                 {
                     case Anzeigeausnahmeregeln.AlleRegelnMuessenZutreffen:
