@@ -25,7 +25,7 @@ namespace LANMEVEX.Tests
         }
 
         [Fact]
-        public void DateiOeffnen_liestVersionSchreibtGespeichertAmUndSchliesst()
+        public async Task DateiOeffnen_liestVersionSchreibtGespeichertAmUndSchliesst()
         {
             using (var datei = new Vorlagendatei())
             {
@@ -42,6 +42,8 @@ namespace LANMEVEX.Tests
                 Assert.Null(datei.DataAccess.Datei);
                 Assert.False(datei.DataAccess.DateiSchliessen());
                 Assert.NotEmpty(datei.DataAccess.LetzterFehler);
+                var ausnahme = await Assert.ThrowsAsync<Exception>(() => datei.DataAccess.GibAlleTabsAsync());
+                Assert.Equal("Es ist keine Datei geöffnet.", ausnahme.Message);
             }
 
             var dataAccess = new DataAccess();
