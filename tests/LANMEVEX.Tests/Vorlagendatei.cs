@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using Caliburn.Micro;
 using LANMEVEX.DAL;
 using Xunit;
@@ -48,9 +50,9 @@ namespace LANMEVEX.Tests
             return container;
         }
 
-        public async System.Threading.Tasks.Task<DAL.Models.Feld> GibFeld(string eingabeID)
+        public async Task<DAL.Models.Feld> GibFeld(string eingabeID)
         {
-            return System.Linq.Enumerable.Single(await DataAccess.GibAlleFelderAsync(eingabeID));
+            return (await DataAccess.GibAlleFelderAsync(eingabeID)).Single();
         }
 
         public void Dispose()

@@ -507,6 +507,11 @@ namespace LANMEVEX.DAL
         }
 
         /// <summary>
+        /// Die Auswahlmöglichkeiten eines Feldes aus dem Katalog, bei Entscheidungen mit Risiko.
+        /// </summary>
+        private const string KatalogSql = "SELECT Wert AS ID, Wert AS Text, Risiko FROM Katalog WHERE Eingabe_Feld = @Feld ORDER BY Sortierung ASC";
+
+        /// <summary>
         /// Die Abfragen der Auswahlmöglichkeiten je Feldart: Branchen, Abfallarten und Schadstoffe mit
         /// dem Namen als ID, Auswahl und Entscheidung aus dem Katalog, Mehrfachauswahl aus den
         /// Eingabehilfen der Gruppe.
@@ -516,8 +521,8 @@ namespace LANMEVEX.DAL
             { Feldarten.Branchenfeld, "SELECT Name AS ID, Name AS Text, NULL AS Risiko FROM Branche ORDER BY Sortierung ASC" },
             { Feldarten.Abfallartenfeld, "SELECT Name AS ID, Name AS Text, NULL AS Risiko FROM Abfallart ORDER BY Sortierung ASC" },
             { Feldarten.Schadstoffefeld, "SELECT Name AS ID, Name AS Text, NULL AS Risiko FROM Schadstoff ORDER BY Sortierung ASC" },
-            { Feldarten.Auswahlfeld, "SELECT Wert AS ID, Wert AS Text, Risiko FROM Katalog WHERE Eingabe_Feld = @Feld ORDER BY Sortierung ASC" },
-            { Feldarten.Entscheidungsfeld, "SELECT Wert AS ID, Wert AS Text, Risiko FROM Katalog WHERE Eingabe_Feld = @Feld ORDER BY Sortierung ASC" },
+            { Feldarten.Auswahlfeld, KatalogSql },
+            { Feldarten.Entscheidungsfeld, KatalogSql },
             {
                 Feldarten.Mehrfachauswahlfeld, @"SELECT Eingabehilfe.Rowid AS ID, Eingabehilfe.Beschriftung AS Text, NULL AS Risiko FROM Eingabehilfe
                                                 JOIN Eingabe ON Eingabe.Gruppe = Eingabehilfe.EingabeGruppe
