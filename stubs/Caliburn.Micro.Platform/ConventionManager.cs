@@ -59,7 +59,8 @@ namespace Caliburn.Micro
         }
 
         /// <summary>
-        /// Binds the property to the path unless the element already has a binding or a value there.
+        /// Binds the property to the path unless the element already has a binding or a value there;
+        /// TwoWay only where the setter is public, as WPF refuses it otherwise.
         /// </summary>
         public static bool SetBindingWithoutBindingOrValueOverwrite(Type viewModelType, string path, PropertyInfo property,
             FrameworkElement element, ElementConvention convention, DependencyProperty bindableProperty)
@@ -70,7 +71,7 @@ namespace Caliburn.Micro
                 return false;
             }
 
-            element.SetBinding(bindableProperty, new Binding(path) { Mode = property.CanWrite ? BindingMode.TwoWay : BindingMode.OneWay });
+            element.SetBinding(bindableProperty, new Binding(path) { Mode = property.GetSetMethod() != null ? BindingMode.TwoWay : BindingMode.OneWay });
             return true;
         }
 

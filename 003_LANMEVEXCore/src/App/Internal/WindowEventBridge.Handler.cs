@@ -51,6 +51,8 @@ namespace App.Internal
             }
 
             e.Cancel = true;
+            // Returns from Closing first: WPF refuses Close while the window is closing.
+            await Task.Yield();
             if (await ((IGuardClose)_viewModel).CanCloseAsync())
             {
                 _closeGuardResult = true;

@@ -419,7 +419,8 @@ namespace LANMEVEX.DAL
         /// <returns>Rückgabeobjekt liefert einen Task.</returns>
         public Task<IEnumerable<Feld>> GibAlleFelderAsync(string eingabeID)
         {
-            return Task.Factory.StartNew<IEnumerable<Feld>>(() =>
+            // Runs on the thread pool: EingabeViewModel waits for it on the UI thread.
+            return Task.Run<IEnumerable<Feld>>(() =>
             {
                 List<Feld> felder = new List<Feld>();
 

@@ -22,7 +22,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
         }
 
         /// <summary>
-        /// The option texts joined by ", "; refreshed by AuswahlBtn.
+        /// The option texts joined by ", "; refreshed on each change of Ausgewaehlt.
         /// </summary>
         public string AusgewaehltInhalt
         {
@@ -32,12 +32,12 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
         public void AuswahlBtn()
         {
             IoC.Get<IWindowManager>().ShowWindow(this.AuswahlEditor);
-
-            NotifyOfPropertyChange(() => this.AusgewaehltInhalt);
         }
 
         private void OnAuswahlGeaendert(object sender, NotifyCollectionChangedEventArgs e)
         {
+            NotifyOfPropertyChange(() => this.AusgewaehltInhalt);
+
             // Nothing is published while Ausgewaehlt is rebuilt from Feld.Wert.
             if (_auswahlWirdGesetzt == false)
             {
