@@ -267,6 +267,23 @@ namespace LANMEVEX.Tests
         }
 
         [Fact]
+        public void FachlicheHilfe_DatenquelleDesBerichtsAufEigenerInstanz()
+        {
+            using (var datei = new Vorlagendatei())
+            {
+                // As a report engine does: its own instance of DataSource, DataMember with the report's parameters.
+                var quelle = (Telerik.Reporting.ObjectDataSource)new LANMEVEX.Reports.FachlicheHilfe.FachlicheHilfe().DataSource;
+                var typ = (Type)quelle.DataSource;
+                var werte = quelle.Parameters.Select(p => Convert.ChangeType(p.Value.ToString().TrimStart('='), p.Type)).ToArray();
+                var hilfe = (DAL.Models.FachlicheHilfe.FachlicheHilfe)typ.GetMethod(quelle.DataMember).Invoke(Activator.CreateInstance(typ), werte);
+
+                Assert.Equal(datei.DataAccess.Datei.Vorlagenversion, hilfe.Vorlagenversion);
+                Assert.Equal(7, hilfe.Abschnitte.Count);
+                Assert.Equal("Bezeichnung:", hilfe.Abschnitte[0].Gruppen.Single().Eingabehilfen.Single().Beschriftung);
+            }
+        }
+
+        [Fact]
         public async Task Gefaehrdungsabschaetzung_AusDateiUndImDesignModus()
         {
             using (var datei = new Vorlagendatei())

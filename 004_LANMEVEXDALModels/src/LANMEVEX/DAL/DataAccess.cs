@@ -29,8 +29,9 @@ namespace LANMEVEX.DAL
 
         /// <summary>
         /// Enthält alle Informationen z. Datei (LANMEVEX-Server)
+        /// Statisch wie die gemeinsame Verbindung, damit jede Instanz, auch die einer Berichtsengine, die geöffnete Datei kennt.
         /// </summary>
-        private Dateiinfo datei;
+        private static Dateiinfo datei;
 
         /// <summary>
         /// Liefert und speichert den Versionsstand von GEFA
@@ -74,12 +75,12 @@ namespace LANMEVEX.DAL
         {
             get
             {
-                return this.datei;
+                return datei;
             }
 
             private set
             {
-                this.datei = value;
+                datei = value;
             }
         }
 
@@ -672,7 +673,7 @@ namespace LANMEVEX.DAL
                                 // Existing remarks are updated only for template version 54. For
                                 // every other version, unchanged entries produce no statement and
                                 // are skipped.
-                                if (this.datei.Vorlagenversionsnummer == 54)
+                                if (datei.Vorlagenversionsnummer == 54)
                                 {
                                     iCommand.CommandText = "UPDATE Eingabe SET Bemerkungen = @Bemerkungen, Sortierung = @Sortierung where Eingabe_ID = @ID";
                                     iCommand.Parameters.Add(new SQLiteParameter("@Bemerkungen", bemerkung.Bemerkungen));
