@@ -19,8 +19,6 @@ namespace Caliburn.Micro
             _useApplication = useApplication;
         }
 
-        protected Application Application { get; private set; }
-
         /// <summary>
         /// Sets up the platform, hands the container to IoC and hooks the application's start and exit.
         /// </summary>
@@ -30,8 +28,7 @@ namespace Caliburn.Micro
             AssemblySource.Instance.AddRange(SelectAssemblies());
             if (_useApplication && Application.Current != null)
             {
-                Application = Application.Current;
-                Application.Startup += OnStartup;
+                Application.Current.Startup += OnStartup;
             }
 
             Configure();

@@ -10,10 +10,6 @@ namespace Caliburn.Micro
 {
     public class ElementConvention
     {
-        public Type ElementType { get; set; }
-
-        public DependencyProperty BindableProperty { get; set; }
-
         /// <summary>
         /// Binds the element: view model type, property path, property, element, this convention.
         /// </summary>
@@ -49,8 +45,6 @@ namespace Caliburn.Micro
         {
             var convention = new ElementConvention
             {
-                ElementType = typeof(T),
-                BindableProperty = bindableProperty,
                 ApplyBinding = (viewModelType, path, property, element, c) =>
                     SetBindingWithoutBindingOrValueOverwrite(viewModelType, path, property, element, c, bindableProperty)
             };
@@ -76,11 +70,11 @@ namespace Caliburn.Micro
         }
 
         /// <summary>
-        /// Binds the selection of "Items" to "ActiveItem", of any other list to "Selected" + its singular.
+        /// Binds the selection of "Items" to "ActiveItem".
         /// </summary>
         public static void ConfigureSelectedItem(FrameworkElement selector, DependencyProperty selectedItemProperty, Type viewModelType, string path)
         {
-            var selected = path == "Items" ? viewModelType.GetProperty("ActiveItem") : viewModelType.GetProperty("Selected" + path.TrimEnd('s'));
+            var selected = path == "Items" ? viewModelType.GetProperty("ActiveItem") : null;
             if (selected != null && BindingOperations.GetBindingBase(selector, selectedItemProperty) == null)
             {
                 selector.SetBinding(selectedItemProperty, new Binding(selected.Name) { Mode = BindingMode.TwoWay });

@@ -49,16 +49,6 @@ namespace Caliburn.Micro
         public static readonly DependencyProperty ModelProperty = DependencyProperty.RegisterAttached(
             "Model", typeof(object), typeof(View), new PropertyMetadata(null, OnModelChanged));
 
-        public static object GetModel(DependencyObject d)
-        {
-            return d.GetValue(ModelProperty);
-        }
-
-        public static void SetModel(DependencyObject d, object value)
-        {
-            d.SetValue(ModelProperty, value);
-        }
-
         private static void OnModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var host = (ContentControl)d;
@@ -119,7 +109,7 @@ namespace Caliburn.Micro
                 // A button or menu item calls the method of its name; its guard enables it.
                 var routedEvent = element is MenuItem ? MenuItem.ClickEvent : ButtonBase.ClickEvent;
                 element.AddHandler(routedEvent, new RoutedEventHandler((s, e) => method.Invoke(element.DataContext, null)));
-                var guard = viewModelType.GetProperty("Kann" + name) ?? viewModelType.GetProperty("Can" + name);
+                var guard = viewModelType.GetProperty("Kann" + name);
                 if (guard != null)
                 {
                     element.SetBinding(UIElement.IsEnabledProperty, guard.Name);

@@ -1,8 +1,6 @@
 // Stand-in for the window manager of Caliburn.Micro's WPF platform part (not served here), on top of
-// Caliburn.Micro.Core 5: shows a view model in a window with its located view.
+// Caliburn.Micro.Core 5: the contract that the program's own window manager fills.
 using System.Collections.Generic;
-using System.Windows;
-using System.Windows.Data;
 
 namespace Caliburn.Micro
 {
@@ -13,32 +11,11 @@ namespace Caliburn.Micro
         void ShowWindow(object rootModel, object context = null, IDictionary<string, object> settings = null);
     }
 
-    public class WindowManager : IWindowManager
+    public abstract class WindowManager : IWindowManager
     {
-        public virtual bool? ShowDialog(object rootModel, object context = null, IDictionary<string, object> settings = null)
-        {
-            return CreateWindow(rootModel, context, settings).ShowDialog();
-        }
+        public abstract bool? ShowDialog(object rootModel, object context = null, IDictionary<string, object> settings = null);
 
-        public virtual void ShowWindow(object rootModel, object context = null, IDictionary<string, object> settings = null)
-        {
-            CreateWindow(rootModel, context, settings).Show();
-        }
-
-        protected virtual Window CreateWindow(object rootModel, object context, IDictionary<string, object> settings)
-        {
-            var view = ViewLocator.LocateForModel(rootModel, context);
-            var window = view as Window ?? new Window { Content = view, SizeToContent = SizeToContent.WidthAndHeight };
-            if (rootModel is IHaveDisplayName)
-            {
-                window.SetBinding(Window.TitleProperty, new Binding(nameof(IHaveDisplayName.DisplayName)) { Source = rootModel });
-            }
-
-            ViewModelBinder.Bind(rootModel, window, context);
-            ApplySettings(window, settings);
-            WindowConductor.Conduct(rootModel, window);
-            return window;
-        }
+        public abstract void ShowWindow(object rootModel, object context = null, IDictionary<string, object> settings = null);
 
         /// <summary>
         /// Sets each setting on the property of the same name, where the value fits its type.
@@ -56,42 +33,6 @@ namespace Caliburn.Micro
                 if (property != null && property.CanWrite && (setting.Value == null || property.PropertyType.IsInstanceOfType(setting.Value)))
                 {
                     property.SetValue(target, setting.Value, null);
-                }
-            }
-        }
-
-        /// <summary>
-        /// Activates the view model with its window, asks its close guard and deactivates it on close.
-        /// </summary>
-        private static class WindowConductor
-        {
-            public static void Conduct(object viewModel, Window window)
-            {
-                (viewModel as IActivate)?.ActivateAsync();
-                var deactivatable = viewModel as IDeactivate;
-                if (deactivatable != null)
-                {
-                    window.Closed += (s, e) => deactivatable.DeactivateAsync(true);
-                }
-
-                var guard = viewModel as IGuardClose;
-                if (guard != null)
-                {
-                    var closeAllowed = false;
-                    window.Closing += async (s, e) =>
-                    {
-                        if (closeAllowed)
-                        {
-                            return;
-                        }
-
-                        e.Cancel = true;
-                        if (await guard.CanCloseAsync())
-                        {
-                            closeAllowed = true;
-                            window.Close();
-                        }
-                    };
                 }
             }
         }

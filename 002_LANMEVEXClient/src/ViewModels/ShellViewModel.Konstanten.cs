@@ -1,10 +1,8 @@
-namespace LANMEVEX.Client.ViewModels
-{
+namespace LANMEVEX.Client.ViewModels {
     /// <summary>
     /// Dateinamen und Filter der LANMEVEX-Dateien und der ausgelieferten Vorlage.
     /// </summary>
-    public partial class ShellViewModel
-    {
+    public partial class ShellViewModel {
         private const string EXTENSION_LANMEVEX = "lanmevex";
         private const string DOT_LANMEVEX = "." + EXTENSION_LANMEVEX;
         private const string LANMEVEX_FILTER = "LANMEVEX-Dateien (*.lanmevex)|*.lanmevex";

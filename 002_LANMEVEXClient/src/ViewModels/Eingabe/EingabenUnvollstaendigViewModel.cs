@@ -10,10 +10,10 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
     {
         public EingabenUnvollstaendigViewModel(BindableCollection<TabUnvollstaendig> tabs)
         {
-            Tabs = tabs;
+            IncompleteList = tabs;
             DisplayName = "Unvollständige Pflichteingaben";
         }
 
-        public BindableCollection<TabUnvollstaendig> Tabs { get; }
+        public BindableCollection<TabUnvollstaendig> IncompleteList { get; }
     }
 }
