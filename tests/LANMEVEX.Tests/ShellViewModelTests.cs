@@ -9,6 +9,7 @@ using LANMEVEX.Core.Klassen;
 using LANMEVEX.Core.Messages;
 using LANMEVEX.Core.Services;
 using LANMEVEX.Core.ViewModels;
+using LANMEVEX.DAL;
 using Xunit;
 using Dateneingabe = LANMEVEX.Client.ViewModels.Eingabe.DateneingabeViewModel;
 
@@ -36,9 +37,28 @@ namespace LANMEVEX.Tests
 
             public bool AddExtension { get; set; }
 
+            public int Aufrufe { get; private set; }
+
             public bool? ShowDialog()
             {
+                Aufrufe++;
                 return true;
+            }
+        }
+
+        /// <summary>
+        /// Eine Eingabe, die das Schließen ablehnt, wie nach einem fehlgeschlagenen Speichern.
+        /// </summary>
+        private class AblehnendeDateneingabe : Dateneingabe
+        {
+            public AblehnendeDateneingabe(IWindowManager windowManager, IEventAggregator eventAggregator, IDataAccess dataAccess, ISaveFileDialogService saveFileDialog)
+                : base(windowManager, eventAggregator, dataAccess, saveFileDialog)
+            {
+            }
+
+            public override Task<bool> CanCloseAsync(CancellationToken cancellationToken = default(CancellationToken))
+            {
+                return Task.FromResult(false);
             }
         }
 
@@ -46,7 +66,7 @@ namespace LANMEVEX.Tests
         /// Legt die Vorlage in den Benutzerordner, wie ShellViewModel beim Laden seiner Ansicht, und
         /// wählt im Dialog die neue Datei Neu.lanmevex.
         /// </summary>
-        private static ShellViewModel ErzeugeShell(Vorlagendatei datei)
+        private static ShellViewModel ErzeugeShell(Vorlagendatei datei, Type dateneingabe = null)
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(datei.Ordner, "benutzer"));
             var benutzerordner = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LANMEVEX");
@@ -59,7 +79,7 @@ namespace LANMEVEX.Tests
             container.Singleton<IWindowManager, TelerikWindowManager>();
             container.RegisterInstance(typeof(IProgrammInfo), null, new ProgrammInfo());
             container.PerRequest<ShellViewModel>();
-            container.PerRequest<Dateneingabe>();
+            container.RegisterPerRequest(typeof(Dateneingabe), null, dateneingabe ?? typeof(Dateneingabe));
             container.PerRequest<IFachlicheHilfeViewModel, FachlicheHilfeViewModel>();
             container.PerRequest<StatusbarViewModel>();
             container.Instance<ISaveFileDialogService>(dialog);
@@ -81,6 +101,29 @@ namespace LANMEVEX.Tests
                 Assert.Equal("Neu.lanmevex", datei.DataAccess.Datei.Name);
                 Assert.Equal(54, datei.DataAccess.Datei.Vorlagenversionsnummer);
                 Assert.IsType<Dateneingabe>(shell.Eingabe);
+            }
+        }
+
+        [Fact]
+        public void NeuUndOeffnen_AbgelehntesSchliessen_LaesstDieOffeneDatei()
+        {
+            using (var datei = new Vorlagendatei(oeffnen: false))
+            {
+                var shell = ErzeugeShell(datei, typeof(AblehnendeDateneingabe));
+                var dialog = (Dateidialog)IoC.Get<ISaveFileDialogService>();
+                shell.Neu();
+                var eingabe = shell.Eingabe;
+                Assert.IsType<AblehnendeDateneingabe>(eingabe);
+
+                dialog.FileName = datei.Pfad;
+                shell.Oeffnen();
+                dialog.FileName = Path.Combine(datei.Ordner, "Zweite.lanmevex");
+                shell.Neu();
+
+                Assert.Equal(1, dialog.Aufrufe);
+                Assert.False(File.Exists(dialog.FileName));
+                Assert.Same(eingabe, shell.Eingabe);
+                Assert.Equal("Neu.lanmevex", datei.DataAccess.Datei.Name);
             }
         }
 

@@ -178,6 +178,10 @@ namespace LANMEVEX.Client.ViewModels {
             // InputViewModel löschen, aber bestätigen lassen
             if (Eingabe is DateneingabeViewModel) {
                 BeiNeu(await (Eingabe as DateneingabeViewModel).CanCloseAsync());
+                // An input that refuses to close stays open, and no new file is created.
+                if (Eingabe != null) {
+                    return;
+                }
             }
 
             bool? result = _saveFileDialog.ShowDialog();
@@ -223,6 +227,10 @@ namespace LANMEVEX.Client.ViewModels {
             // InputViewModel löschen, aber bestätigen lassen
             if (Eingabe is DateneingabeViewModel) {
                 BeiOeffnen(await (Eingabe as DateneingabeViewModel).CanCloseAsync());
+                // An input that refuses to close stays open, and no other file is opened.
+                if (Eingabe != null) {
+                    return;
+                }
             }
 
             bool? result = _openFileDialog.ShowDialog();
@@ -364,15 +372,15 @@ namespace LANMEVEX.Client.ViewModels {
                 _log.Info($"Verzeichnis <{tempPath}> wurde neu angelegt");
             }
 
-            // Templates are copied only while the folder holds no file matching FILTER_TEMP; user
-            // copies already there are never overwritten, and File.Copy without overwrite throws
-            // if a file of the same name exists.
+            // Templates are copied only while the folder holds no file matching FILTER_TEMP, so
+            // user copies matching it are never overwritten; any other file of a template's name
+            // is replaced by the installation's copy.
             if (Directory.GetFiles(tempPath, FILTER_TEMP).Count() == 0) {
                 _log.Info($"Verzeichnis <{tempPath}> hat keine Dateien -> kopiere Templates aus Installationspfad");
                 String[] files = Directory.GetFiles(_settings.Pfad + @"\templates");
                 for (int i = 0; i < files.Length; i++) {
                     String file = files[i];
-                    File.Copy(file, tempPath + "\\" + Path.GetFileName(file));
+                    File.Copy(file, tempPath + "\\" + Path.GetFileName(file), true);
                     _log.Info($"Datei {Path.GetFileName(file)} wurde von {_settings.Pfad} nach {tempPath} kopiert");
                 }
             }

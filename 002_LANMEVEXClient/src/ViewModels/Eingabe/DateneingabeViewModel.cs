@@ -129,8 +129,11 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 			// required field is listed as missing.
 			if (fehlendeEingaben < 7)
 			{
-				_log.Info($"PDF Export nicht möglich, Tab {Items.First().DisplayName} nicht vollständig ausgefüllt");
-				var tab = Items.First().DisplayName;
+				// The first tab without any entries is named, since every tab with entries counted as
+				// complete above.
+				var tab = Items.Where(t => ((EingabeTabViewModel)t).Eingabegruppen.All(g => !g.Eingaben.Any(e => e.EnthaeltEingaben)))
+					.DefaultIfEmpty(Items.First()).First().DisplayName;
+				_log.Info($"PDF Export nicht möglich, Tab {tab} nicht vollständig ausgefüllt");
 				_windowManager.Alert("Export nicht möglich",
 					$"Bitte gehen Sie zum Tab: {tab} und füllen Sie alle PFLICHTFELDER vollständig aus!");
 				return;
@@ -178,12 +181,14 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 								pdfExport.GeneratePdfRadsch(_dataAccess, fstream);
 							}
 							_log.Info("PDF Dokument erfolgreich erstellt");
+							return true;
 						}
 						catch (Exception ex)
 						{
 							string message = $"Fehler beim Erstellen der PDF Datei: {Environment.NewLine}{ex}";
 							_log.Error(ex);
 							_eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(message));
+							return false;
 						}
 						finally
 						{
@@ -192,6 +197,11 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 						}
 					}).ContinueWith(t =>
 					{
+						// A file that could not be written is not opened; its error is shown already.
+						if (!t.Result)
+						{
+							return;
+						}
 						try
 						{
 							Process.Start(_saveFileDialog.FileName);
