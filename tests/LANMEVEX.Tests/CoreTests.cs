@@ -1,8 +1,10 @@
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
+using LANMEVEX.DAL;
 using LANMEVEX.Core.Messages;
 using LANMEVEX.Core.PDF;
 using LANMEVEX.Core.ViewModels;
@@ -32,6 +34,43 @@ namespace LANMEVEX.Tests
                     SammleText(teil, text);
                 }
             }
+        }
+
+        private class Fehlerempfaenger : IHandle<FehlerMessage>
+        {
+            public string Fehler { get; private set; }
+
+            public Task HandleAsync(FehlerMessage message, CancellationToken cancellationToken)
+            {
+                Fehler = message.Fehler;
+                return Task.CompletedTask;
+            }
+        }
+
+        [Fact]
+        public async Task Dateneingabe_TabsOhneGeoeffneteDatei_MeldetFehlerUndEndetDasLaden()
+        {
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            var eventAggregator = new EventAggregator();
+            var empfaenger = new Fehlerempfaenger();
+            eventAggregator.SubscribeOnPublishedThread(empfaenger);
+            var eingabe = new LANMEVEX.Client.ViewModels.Eingabe.DateneingabeViewModel(null, eventAggregator, new DataAccess(), null);
+            var geladen = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            eingabe.PropertyChanged += (o, e) =>
+            {
+                if (e.PropertyName == nameof(eingabe.DateiWirdGeladen))
+                {
+                    geladen.TrySetResult(eingabe.DateiWirdGeladen);
+                }
+            };
+
+            // Wie beim Anzeigen der Eingabe: die Ansicht wird angehängt und ist bereit.
+            ((IViewAware)eingabe).AttachView(new object());
+
+            Assert.Same(geladen.Task, await Task.WhenAny(geladen.Task, Task.Delay(10000)));
+            Assert.False(geladen.Task.Result);
+            Assert.Contains("Es ist keine Datei geöffnet.", empfaenger.Fehler);
+            Assert.Empty(eingabe.Items);
         }
 
         [Fact]

@@ -45,6 +45,16 @@ namespace LANMEVEX.Core.Behaviors
             typeof(SelectedItemsBahavior),
             new PropertyMetadata(false));
 
+        /// <summary>
+        /// Per-element handler added to the bound collection, kept so that it can be removed again
+        /// when another collection is bound.
+        /// </summary>
+        private static readonly DependencyProperty CollectionChangedHandlerProperty = DependencyProperty.RegisterAttached(
+            "CollectionChangedHandler",
+            typeof(NotifyCollectionChangedEventHandler),
+            typeof(SelectedItemsBahavior),
+            new PropertyMetadata(null));
+
         private static void SelectedItems_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             // get selected items - for multi select or single select
@@ -72,31 +82,14 @@ namespace LANMEVEX.Core.Behaviors
 
             if (e.OldValue is INotifyCollectionChanged)
             {
-                (e.OldValue as INotifyCollectionChanged).CollectionChanged -= (o, args) =>
-                {
-                    if (GetIsBusy(d))
-                    {
-                        return;
-                    }
-
-                    SetIsBusy(d, true);
-
-                    // if view model items are re-ordered, re-select items
-                    if (0 == (args.NewItems?.Count ?? 0) && 0 == (args.OldItems?.Count ?? 0))
-                    {
-                        var collection = o as INotifyCollectionChanged;
-                        d.SetValue(
-                            SelectedItemsProperty,
-                            collection);
-                    }
-
-                    SetIsBusy(d, false);
-                };
+                // The handler stored for this element is the one that was added, so it is really
+                // removed.
+                (e.OldValue as INotifyCollectionChanged).CollectionChanged -= (NotifyCollectionChangedEventHandler)d.GetValue(CollectionChangedHandlerProperty);
             }
             // A handler is added to the newly bound collection each time the property changes.
             if (e.NewValue is INotifyCollectionChanged)
             {
-                (e.NewValue as INotifyCollectionChanged).CollectionChanged += (o, args) =>
+                NotifyCollectionChangedEventHandler handler = (o, args) =>
                     {
                         if (GetIsBusy(d))
                         {
@@ -109,15 +102,19 @@ namespace LANMEVEX.Core.Behaviors
                         if (0 == (args.NewItems?.Count ?? 0) && 0 == (args.OldItems?.Count ?? 0))
                         {
                             // Reached only for changes carrying no new or old items, such as a
-                            // Reset. Adds and removes leave the selection alone.
-                            var collection = o as INotifyCollectionChanged;
-                            d.SetValue(
-                                SelectedItemsProperty,
-                                collection);
+                            // Reset. The selector then selects exactly the collection's items.
+                            // Adds and removes leave the selection alone.
+                            selectedItems.Clear();
+                            foreach (var item in (IList)o)
+                            {
+                                selectedItems.Add(item);
+                            }
                         }
 
                         SetIsBusy(d, false);
                     };
+                d.SetValue(CollectionChangedHandlerProperty, handler);
+                (e.NewValue as INotifyCollectionChanged).CollectionChanged += handler;
             }
         }
 

@@ -49,7 +49,8 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
             _uiContext = TaskScheduler.FromCurrentSynchronizationContext();
             _saveFileDialog = saveFileDialog;
 
-            // Stays true until every tab reports IstInitialisiert; see Tab_PropertyChanged.
+            // Stays true until every tab reports IstInitialisiert (see Tab_PropertyChanged) or the
+            // tabs fail to load.
             DateiWirdGeladen = true;
             ScreenExtensions.TryActivateAsync(this);
         }
@@ -71,7 +72,11 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
         public bool DateiWirdGeladen
         {
             get { return _dateiWirdGeladen; }
-            private set { _dateiWirdGeladen = value; }
+            private set
+            {
+                _dateiWirdGeladen = value;
+                NotifyOfPropertyChange(nameof(DateiWirdGeladen));
+            }
         }
 
         public bool ExportAktiv
@@ -113,6 +118,16 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
             var addTabs = _dataAccess.GibAlleTabsAsync()
                 .ContinueWith(a =>
                     {
+                        if (a.IsFaulted)
+                        {
+                            // A failed load is reported and ends the loading state without tabs.
+                            _log.Error(a.Exception.InnerException);
+                            var err = "Fehler bei Tabs laden: " + Environment.NewLine + a.Exception.InnerException.Message;
+                            var y = _eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(err));
+                            Items.IsNotifying = true;
+                            DateiWirdGeladen = false;
+                            return;
+                        }
                         foreach (var model in a.Result)
                         {
                             IEingabeTabViewModel vm = IoC.Get<IEingabeTabViewModel>();

@@ -38,8 +38,8 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
             _eventAggregator = eventAggregator;
             _eventAggregator.Subscribe(this);
             _dataAccess = dataAccess;
-            // Captured here, so the instance must be created on the UI thread for the error
-            // continuation to run there.
+            // Captured here, so the instance must be created on the UI thread for both
+            // continuations to run there.
             _taskScheduler = TaskScheduler.FromCurrentSynchronizationContext();
             Eingabegruppen = new BindableCollection<IEingabegruppeViewModel>();
         }
@@ -123,7 +123,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
                         Eingabegruppen.IsNotifying = true;
                         Eingabegruppen.Refresh();
                     }
-                }).ContinueWith(t =>
+                }, _taskScheduler).ContinueWith(t =>
                 {
                     // Only reports exceptions thrown by the previous step; success needs nothing
                     // more here.

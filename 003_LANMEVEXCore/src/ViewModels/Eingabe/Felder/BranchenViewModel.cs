@@ -46,7 +46,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
         }
         /// <summary>
         /// Joins the option texts, e.g. texts A and B build ", A, B" and Substring(2) gives "A, B".
-        /// Refreshed only by AuswahlBtn, not by collection changes.
+        /// Refreshed on each change of Ausgewaehlt.
         /// </summary>
         public string AusgewaehltInhalt
         {
@@ -91,6 +91,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
         private void OnAuswahlGeaendert(object sender, NotifyCollectionChangedEventArgs e)
         {
             _log.Info("Auswahlsatz OnAuswahlGeaendert: " + _auswahlWirdGesetzt.ToString(), "");
+            NotifyOfPropertyChange(() => this.AusgewaehltInhalt);
 
             // The flag is true while Ausgewaehlt is rebuilt from Feld.Wert, so loaded or
             // externally set values publish nothing.

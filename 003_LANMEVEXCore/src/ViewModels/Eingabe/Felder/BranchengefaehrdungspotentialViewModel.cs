@@ -13,6 +13,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
     public class BranchengefaehrdungspotentialViewModel : AbstractFeldViewModelBase, IHandle<BranchenauswahlGeaendertMessage>
     {
         private readonly IDataAccess _dataAccess;
+        private int _letzteAnfrage;
 
         #region Konstruktor
 
@@ -54,7 +55,13 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
             {
                 _log.Info($"Aktualisierung in Branchengefaehrdungspotential (DS-Wert in Branchen {string.Join(", ", message.Branchen)}");
 
-                Feld.Wert = await _dataAccess.GibBranchengefaehrdungspotentialAsync(message.Branchen, Feld.Pfad.Value);
+                var anfrage = ++_letzteAnfrage;
+                var wert = await _dataAccess.GibBranchengefaehrdungspotentialAsync(message.Branchen, Feld.Pfad.Value);
+                // Only the newest selection's result is kept, even when an older lookup ends later.
+                if (anfrage == _letzteAnfrage)
+                {
+                    Feld.Wert = wert;
+                }
             }
         }
 

@@ -102,6 +102,8 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
 		
 		void SchadstoffeViewModel_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
+			NotifyOfPropertyChange(() => AusgewaehltInhalt);
+
 			// Nothing is published while _auswahlWirdGesetzt is set.
 			if (!_auswahlWirdGesetzt)
 			{
