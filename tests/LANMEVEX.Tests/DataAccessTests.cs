@@ -207,32 +207,47 @@ namespace LANMEVEX.Tests
                 Assert.Equal("Prüfwert überschritten", await da.GibBranchengefaehrdungspotentialAsync(new[] { "Landwirtschaft", "Chemische Industrie" }, Pfade.Grundwasser));
                 Assert.Equal("kein Verdacht", await da.GibSchadstoffegefaehrdungspotentialAsync(new[] { "Blei" }, Pfade.Luft));
                 Assert.Equal("kein Eintrag", await da.GibBranchengefaehrdungspotentialAsync(new string[0], Pfade.Luft));
+                Assert.Equal("Prüfwert unterschritten", await da.GibBranchengefaehrdungspotentialAsync(new[] { "Tankstelle", "Landwirtschaft" }, Pfade.Boden));
+                Assert.Equal("Prüfwert überschritten", await da.GibSchadstoffegefaehrdungspotentialAsync(new[] { "Blei", "Benzol" }, Pfade.Boden));
+                Assert.Equal("kein Verdacht", await da.GibAbfallartengefaehrdungspotentialAsync(new[] { "Bauschutt" }));
             }
         }
 
         [Fact]
         public async Task SpeicherVorlage_SchreibtVersionUndSortierung()
         {
-            using (var datei = new Vorlagendatei())
+            var kultur = CultureInfo.DefaultThreadCurrentCulture;
+            var threadkultur = CultureInfo.CurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
             {
-                var da = datei.DataAccess;
-                var tabs = (await da.GibAlleTabsAsync()).ToList();
-                tabs[0].Sortierung = 8;
-                var vorlage = new Vorlage() { Version = 60, Verteilungsdatum = new DateTime(2026, 6, 1) };
-                vorlage.Tabs.Add(tabs[0]);
-                vorlage.Tabs.Add(tabs[1]);
+                using (var datei = new Vorlagendatei())
+                {
+                    var da = datei.DataAccess;
+                    var tabs = (await da.GibAlleTabsAsync()).ToList();
+                    tabs[0].Sortierung = 8;
+                    var vorlage = new Vorlage() { Version = 60, Verteilungsdatum = new DateTime(2026, 6, 13, 12, 0, 0) };
+                    vorlage.Tabs.Add(tabs[0]);
+                    vorlage.Tabs.Add(tabs[1]);
 
-                Assert.True(await da.SpeicherVorlageAsync(vorlage));
+                    Assert.True(await da.SpeicherVorlageAsync(vorlage));
 
-                Assert.Equal("Allgemein", (await da.GibAlleTabsAsync()).Last().Name);
-                da.DateiSchliessen();
-                Assert.True(da.DateiOeffnen(datei.Pfad));
-                Assert.Equal(60, da.Datei.Vorlagenversionsnummer);
+                    Assert.Equal("Allgemein", (await da.GibAlleTabsAsync()).Last().Name);
+                    da.DateiSchliessen();
+                    Assert.True(da.DateiOeffnen(datei.Pfad));
+                    Assert.Equal(60, da.Datei.Vorlagenversionsnummer);
+                    Assert.EndsWith("(13.06.2026)", da.Datei.Vorlagenversion);
+                }
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = kultur;
+                CultureInfo.CurrentCulture = threadkultur;
             }
         }
 
         [Fact]
-        public void ErstelleNeueVorlage_KopieMitNaechsterVersion()
+        public async Task ErstelleNeueVorlage_KopieMitNaechsterVersion()
         {
             using (var datei = new Vorlagendatei(oeffnen: false))
             {
@@ -244,6 +259,12 @@ namespace LANMEVEX.Tests
                 Assert.StartsWith("DummyTemp_55_", Path.GetFileName(neu));
                 Assert.True(da.DateiOeffnen(neu));
                 Assert.Equal(55, da.Datei.Vorlagenversionsnummer);
+
+                // Bemerkungen werden auch in der neuen Vorlage gespeichert.
+                var eingaben = (await da.GibAlleEingabenAsync("Standort")).ToList();
+                eingaben[0].Bemerkungen = "Nach Version 55";
+                await da.SpeichereBemerkungenAsync(eingaben);
+                Assert.Equal("Nach Version 55", (await da.GibAlleEingabenAsync("Standort")).First().Bemerkungen);
             }
         }
 

@@ -670,10 +670,10 @@ namespace LANMEVEX.DAL
                                 // written stay in the file.
                                 throw new NotSupportedException();
                             default:
-                                // Existing remarks are updated only for template version 54. For
-                                // every other version, unchanged entries produce no statement and
-                                // are skipped.
-                                if (datei.Vorlagenversionsnummer == 54)
+                                // Existing remarks are updated for template version 54 and the
+                                // templates made from it. For older versions, unchanged entries
+                                // produce no statement and are skipped.
+                                if (datei.Vorlagenversionsnummer >= 54)
                                 {
                                     iCommand.CommandText = "UPDATE Eingabe SET Bemerkungen = @Bemerkungen, Sortierung = @Sortierung where Eingabe_ID = @ID";
                                     iCommand.Parameters.Add(new SQLiteParameter("@Bemerkungen", bemerkung.Bemerkungen));
@@ -842,15 +842,15 @@ namespace LANMEVEX.DAL
             // case-insensitively, so this reaches GefaehrdungLuft.
             if (pfad == Pfade.Boden)
             {
-                sql = @"SELECT DISTINCT Gefaehrdung_Wert.Wert
+                sql = @"SELECT DISTINCT GefaehrdungBoden AS Wert
                                 FROM Branche
                                 WHERE Branche.Name IN (" + namen + @")
                                 AND GefaehrdungBoden = 1
-                                UNION SELECT DISTINCT Gefaehrdung_Wert.Wert
+                                UNION SELECT DISTINCT GefaehrdungBoden AS Wert
                                 FROM Branche
                                 WHERE Branche.Name IN (" + namen + @" )
                                 AND GefaehrdungBoden = 2
-                                UNION SELECT DISTINCT Gefaehrdung_Wert.Wert
+                                UNION SELECT DISTINCT GefaehrdungBoden AS Wert
                                 FROM Branche
                                 WHERE Branche.Name IN (" + namen + @" )
                                 AND GefaehrdungBoden = 3;";
@@ -877,7 +877,7 @@ namespace LANMEVEX.DAL
         {
             var parameter = new List<SQLiteParameter>();
             // Waste types have a single hazard value, so no path is taken into account.
-            string sql = @"SELECT DISTINCT Gefaehrdung_Wert.Wert
+            string sql = @"SELECT DISTINCT Gefaehrdung_Wert AS Wert
                                 FROM Abfallart
                                 WHERE Abfallart.Name IN (" + ErstelleParameterliste(abfallarten, parameter) + @")";
 
@@ -899,15 +899,15 @@ namespace LANMEVEX.DAL
             string namen = ErstelleParameterliste(schadstoffe, parameter);
             if (pfad == Pfade.Boden)
             {
-                sql = @"SELECT DISTINCT Gefaehrdung_Wert.Wert
+                sql = @"SELECT DISTINCT GefaehrdungBoden AS Wert
                                 FROM Schadstoff
                                 WHERE Schadstoff.Name IN (" + namen + @")
                                 AND GefaehrdungBoden = 1
-                                UNION SELECT DISTINCT Gefaehrdung_Wert.Wert
+                                UNION SELECT DISTINCT GefaehrdungBoden AS Wert
                                 FROM Schadstoff
                                 WHERE Schadstoff.Name IN (" + namen + @")
                                 AND GefaehrdungBoden = 2
-                                UNION SELECT DISTINCT Gefaehrdung_Wert.Wert
+                                UNION SELECT DISTINCT GefaehrdungBoden AS Wert
                                 FROM Schadstoff
                                 WHERE Schadstoff.Name IN (" + namen + @")
                                 AND GefaehrdungBoden = 3;";
@@ -1319,8 +1319,9 @@ namespace LANMEVEX.DAL
 
                     command.Parameters.Clear();
                     command.CommandText = "UPDATE Einstellung SET Wert = @Wert WHERE Name = 'Verteilungsdatum'";
-                    // The distribution date is written using the current culture's string form.
-                    command.Parameters.Add(new SQLiteParameter("@Wert", Convert.ToString(vorlage.Verteilungsdatum)));
+                    // The distribution date is written in the invariant culture, which DateiOeffnen
+                    // parses it with.
+                    command.Parameters.Add(new SQLiteParameter("@Wert", Convert.ToString(vorlage.Verteilungsdatum, CultureInfo.InvariantCulture)));
                     command.ExecuteNonQuery();
 
                     // Only tabs marked as changed are written, and only their sort order.
@@ -1467,7 +1468,7 @@ namespace LANMEVEX.DAL
                                         JOIN Gruppe AS gruppe
                                         ON tab.Name = gruppe.Tab
                                         JOIN Eingabehilfe AS eingabehilfe
-                                        ON gruppe.Name = eingabehilfe.EingabeGruppe ORDER BY _id, _roupid, tab.Sortierung, gruppe.Sortierung, eingabehilfe.Sortierung;";
+                                        ON gruppe.Name = eingabehilfe.EingabeGruppe ORDER BY tab.Sortierung, _id, gruppe.Sortierung, _roupid, eingabehilfe.Sortierung;";
 
                     try
                     {
@@ -1666,7 +1667,7 @@ namespace LANMEVEX.DAL
                                         OR eingabe_feld_inhalt.Sort_Order IS NULL
                                         OR eingabe_feld_inhalt.Sort_Order = {1}
                                         OR eingabe_feld_inhalt.Sort_Order = {2}
-                                        ORDER BY _tabid, _grid, tab.Sortierung, gruppe.Sortierung, eingabe.Sortierung, eingabe_feld.Sortierung;",
+                                        ORDER BY tab.Sortierung, _tabid, gruppe.Sortierung, _grid, eingabe.Sortierung, eingabe_feld.Sortierung;",
                         1,
                         2,
                         3);
