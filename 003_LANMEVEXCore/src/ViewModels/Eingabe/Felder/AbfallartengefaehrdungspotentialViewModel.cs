@@ -14,7 +14,6 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
     public class AbfallartengefaehrdungspotentialViewModel : AbstractFeldViewModelBase, IHandle<AbfallartenauswahlGeaendertMessage>
     {
         private readonly IDataAccess _dataAccess;
-        private int _letzteAnfrage;
 
         public AbfallartengefaehrdungspotentialViewModel(Feld feld, IDataAccess dataAccess) : base(feld)
         {
@@ -31,13 +30,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
         {
             _log.Info($"Aktualisierung in Abfallartengefaehrdungspotential (Abfallarten {string.Join(", ", message.Abfallarten)})");
 
-            var anfrage = ++_letzteAnfrage;
-            var wert = await _dataAccess.GibAbfallartengefaehrdungspotentialAsync(message.Abfallarten);
-            // Only the newest selection's result is kept, even when an older lookup ends later.
-            if (anfrage == _letzteAnfrage)
-            {
-                Feld.Wert = wert;
-            }
+            await SetzeWertAusAbfrageAsync(_dataAccess.GibAbfallartengefaehrdungspotentialAsync(message.Abfallarten));
         }
     }
 }

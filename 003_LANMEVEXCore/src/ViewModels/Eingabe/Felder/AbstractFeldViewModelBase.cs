@@ -295,6 +295,20 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
 
         #region Member
 
+        /// <summary>
+        /// Sets Wert to the result of a lookup. Only the newest lookup's result is kept, even when
+        /// an older lookup ends later.
+        /// </summary>
+        protected async Task SetzeWertAusAbfrageAsync(Task<string> abfrage)
+        {
+            var anfrage = ++_letzteAnfrage;
+            var wert = await abfrage;
+            if (anfrage == _letzteAnfrage)
+            {
+                Feld.Wert = wert;
+            }
+        }
+
         #region Private-Methoden
 
         /// <summary>
@@ -324,6 +338,11 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
 
         protected readonly ILog _log;
         protected readonly IEventAggregator _eventAggregator;
+
+        /// <summary>
+        /// Zähler der Abfragen von SetzeWertAusAbfrageAsync
+        /// </summary>
+        private int _letzteAnfrage;
 
         /// <summary>
         /// Eingabefeld

@@ -13,7 +13,6 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
     public class BranchengefaehrdungspotentialViewModel : AbstractFeldViewModelBase, IHandle<BranchenauswahlGeaendertMessage>
     {
         private readonly IDataAccess _dataAccess;
-        private int _letzteAnfrage;
 
         #region Konstruktor
 
@@ -55,13 +54,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
             {
                 _log.Info($"Aktualisierung in Branchengefaehrdungspotential (DS-Wert in Branchen {string.Join(", ", message.Branchen)}");
 
-                var anfrage = ++_letzteAnfrage;
-                var wert = await _dataAccess.GibBranchengefaehrdungspotentialAsync(message.Branchen, Feld.Pfad.Value);
-                // Only the newest selection's result is kept, even when an older lookup ends later.
-                if (anfrage == _letzteAnfrage)
-                {
-                    Feld.Wert = wert;
-                }
+                await SetzeWertAusAbfrageAsync(_dataAccess.GibBranchengefaehrdungspotentialAsync(message.Branchen, Feld.Pfad.Value));
             }
         }
 

@@ -16,7 +16,6 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
     public class SchadstoffegefaehrdungspotentialViewModel : AbstractFeldViewModelBase, IHandle<SchadstoffeauswahlGeaendertMessage>
     {
         private readonly IDataAccess _dataAccess;
-        private int _letzteAnfrage;
         public SchadstoffegefaehrdungspotentialViewModel(Feld feld, IDataAccess dataAccess)
             : base(feld)
         {
@@ -42,13 +41,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
             if (this.Feld.Pfad != null)
             {
                 _log.Info("Auswahlsatz Schadstoffegefaehrdungspotential Handle: " + string.Join(", ", message.Schadstoffe), "");
-                var anfrage = ++_letzteAnfrage;
-                var wert = await this._dataAccess.GibSchadstoffegefaehrdungspotentialAsync(message.Schadstoffe, (Pfade)this.Feld.Pfad);
-                // Only the newest selection's result is kept, even when an older lookup ends later.
-                if (anfrage == _letzteAnfrage)
-                {
-                    this.Feld.Wert = wert;
-                }
+                await SetzeWertAusAbfrageAsync(this._dataAccess.GibSchadstoffegefaehrdungspotentialAsync(message.Schadstoffe, (Pfade)this.Feld.Pfad));
             }
         }
     }
