@@ -55,7 +55,7 @@ namespace LANMEVEX.Reports.FachlicheHilfe {
             // 
             this.subReportEingabe.Location = new Telerik.Reporting.Drawing.PointU(Telerik.Reporting.Drawing.Unit.Cm(0D), Telerik.Reporting.Drawing.Unit.Cm(0D));
             this.subReportEingabe.Name = "subReportEingabe";
-            this.subReportEingabe.NeedDataSource += new System.EventHandler(this.subReport1_NeedDataSource);
+            this.subReportEingabe.NeedDataSource += new System.EventHandler(this.subReportEingabe_NeedDataSource);
             instanceReportSource1.ReportDocument = this.eingabeTab1;
             this.subReportEingabe.ReportSource = instanceReportSource1;
             this.subReportEingabe.Size = new Telerik.Reporting.Drawing.SizeU(Telerik.Reporting.Drawing.Unit.Cm(18.200000762939453D), Telerik.Reporting.Drawing.Unit.Cm(23.490850448608398D));

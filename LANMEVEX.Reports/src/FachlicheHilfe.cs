@@ -6,11 +6,11 @@ namespace LANMEVEX.Reports.FachlicheHilfe
         {
             InitializeComponent();
         }
-        private void subReport1_NeedDataSource(object sender, System.EventArgs e)
+        private void subReportEingabe_NeedDataSource(object sender, System.EventArgs e)
         {
-            Telerik.Reporting.Processing.SubReport processor = ((Telerik.Reporting.Processing.SubReport)(sender));
-            DAL.Models.FachlicheHilfe.FachlicheHilfe report = (DAL.Models.FachlicheHilfe.FachlicheHilfe)((Telerik.Reporting.Processing.SubReport)(sender)).DataObject.RawData;
-            processor.InnerReport.DataSource = report.Abschnitte;
+            Telerik.Reporting.Processing.SubReport processor = (Telerik.Reporting.Processing.SubReport)sender;
+            DAL.Models.FachlicheHilfe.FachlicheHilfe fachlicheHilfe = (DAL.Models.FachlicheHilfe.FachlicheHilfe)processor.DataObject.RawData;
+            processor.InnerReport.DataSource = fachlicheHilfe.Abschnitte;
         }
     }
 }
