@@ -115,7 +115,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
             _log.Info("Initialisieren der Tabs");
             // Suppresses collection change notifications while the tabs are added in bulk.
             Items.IsNotifying = false;
-            var addTabs = _dataAccess.GibAlleTabsAsync()
+            _dataAccess.GibAlleTabsAsync()
                 .ContinueWith(a =>
                     {
                         if (a.IsFaulted)
@@ -123,7 +123,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
                             // A failed load is reported and ends the loading state without tabs.
                             _log.Error(a.Exception.InnerException);
                             var err = "Fehler bei Tabs laden: " + Environment.NewLine + a.Exception.InnerException.Message;
-                            var y = _eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(err));
+                            _eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(err));
                             Items.IsNotifying = true;
                             DateiWirdGeladen = false;
                             return;
@@ -193,7 +193,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
                     NotifyOfPropertyChange(nameof(ExportAktiv));
                     // The returned task is not awaited, so the message is published without
                     // blocking this handler.
-                    var x = _eventAggregator.PublishOnUIThreadAsync(new DateiGeoeffnetMessage(_dataAccess.Datei));
+                    _eventAggregator.PublishOnUIThreadAsync(new DateiGeoeffnetMessage(_dataAccess.Datei));
                 }
             }
         }

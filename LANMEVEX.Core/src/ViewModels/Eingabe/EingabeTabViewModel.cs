@@ -103,7 +103,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
             // whose load returns no groups receives none, so it stays uninitialised.
             Eingabegruppen.IsNotifying = false;
 
-            var x = _dataAccess.GibAlleEingabegruppenAsync(_tab.Name)
+            _dataAccess.GibAlleEingabegruppenAsync(_tab.Name)
                 .ContinueWith(t =>
                 {
                     if (t.IsFaulted)
@@ -111,7 +111,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
                         _log.Error(t.Exception.InnerException);
                         // The full exception text, including stack trace, goes into the message.
                         var err = "Fehler bei Eingabegruppen laden: " + Environment.NewLine + t.Exception.ToString();
-                        var y = _eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(err));
+                        _eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(err));
                     }
                     else
                     {
@@ -132,7 +132,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
                         _log.Error(t.Exception);
                         var meldung = "Fehler bei Eingabegruppen initialisieren:" + Environment.NewLine
                             + t.Exception.Message;
-                        var z = _eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(meldung));
+                        _eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(meldung));
                     }
                 }, _taskScheduler);
         }

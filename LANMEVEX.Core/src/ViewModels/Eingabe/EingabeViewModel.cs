@@ -152,7 +152,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
         private void MeldeAenderung()
         {
             _hatAenderungen = true;
-            var aufruf = _eventAggregator.PublishOnUIThreadAsync(new BewertungGeaendertMessage());
+            _eventAggregator.PublishOnUIThreadAsync(new BewertungGeaendertMessage());
         }
 
         private void Feld_SichtbarkeitGeaendert(object sender, EventArgs e)

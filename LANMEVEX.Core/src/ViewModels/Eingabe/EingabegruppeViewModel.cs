@@ -100,7 +100,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
                         // InnerException.
                         _log.Error(t.Exception.InnerException);
                         var err = "Fehler bei Eingabe laden:" + Environment.NewLine + t.Exception.InnerException.Message;
-                        var y = _eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(err));
+                        _eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(err));
                     }
                     else
                     {
@@ -119,7 +119,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
                         _log.Error(t.Exception);
                         var meldung = "Fehler bei Eingabe laden:" + Environment.NewLine
                             + t.Exception.Message;
-                        var x = _eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(meldung));
+                        _eventAggregator.PublishOnUIThreadAsync(new FehlerMessage(meldung));
                     }
                     else
                     {

@@ -21,7 +21,7 @@ namespace LANMEVEX.Core.Views.Eingabe
             var eingabe = DataContext as IEingabeViewModel;
             if (eingabe != null)
             {
-                var aufruf = IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(new FocusGeaendertMessage(eingabe.Eingabe.ID));
+                IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(new FocusGeaendertMessage(eingabe.Eingabe.ID));
             }
         }
     }

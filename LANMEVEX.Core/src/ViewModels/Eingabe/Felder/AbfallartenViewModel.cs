@@ -41,7 +41,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
             // Nothing is published while Ausgewaehlt is rebuilt from Feld.Wert.
             if (_auswahlWirdGesetzt == false)
             {
-                var aufruf = _eventAggregator.PublishOnUIThreadAsync(new AbfallartenauswahlGeaendertMessage(Ausgewaehlt.Select(a => a.ID).ToList()));
+                _eventAggregator.PublishOnUIThreadAsync(new AbfallartenauswahlGeaendertMessage(Ausgewaehlt.Select(a => a.ID).ToList()));
             }
         }
     }

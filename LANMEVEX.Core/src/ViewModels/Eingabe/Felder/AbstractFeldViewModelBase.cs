@@ -328,7 +328,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
                     if (_eingabefeld.BewirktAnzeigeausnahme)
                     {
                         _log.Info($"Wert in {_eingabefeld.ID} geändert auf {_eingabefeld.Wert}");
-                        var aufruf = _eventAggregator.PublishOnUIThreadAsync(new EingabewertGeaendertMessage(_eingabefeld.ID, _eingabefeld.Wert));
+                        _eventAggregator.PublishOnUIThreadAsync(new EingabewertGeaendertMessage(_eingabefeld.ID, _eingabefeld.Wert));
                     }
                     break;
             }

@@ -92,7 +92,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
         public void DebugButton()
         {
 
-            MessageBoxResult result = MessageBox.Show(Items.Where(e => e.IsSelected).Count().ToString());
+            MessageBox.Show(Items.Where(e => e.IsSelected).Count().ToString());
         }
 
         /// <summary>

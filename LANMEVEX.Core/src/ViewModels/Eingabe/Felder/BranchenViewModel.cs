@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
 using LANMEVEX.Core.Messages;
@@ -42,7 +41,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
         }
         public void DebugButton()
         {
-            MessageBoxResult result = MessageBox.Show(Ausgewaehlt.Count.ToString());
+            MessageBox.Show(Ausgewaehlt.Count.ToString());
         }
         /// <summary>
         /// Joins the option texts, e.g. texts A and B build ", A, B" and Substring(2) gives "A, B".
@@ -102,7 +101,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
                 {
                     auswahl.Add(item.ID);
                 }
-                Task getaskt = _eventAggregator.PublishOnUIThreadAsync(new BranchenauswahlGeaendertMessage(auswahl));
+                _eventAggregator.PublishOnUIThreadAsync(new BranchenauswahlGeaendertMessage(auswahl));
             }
         }
 
