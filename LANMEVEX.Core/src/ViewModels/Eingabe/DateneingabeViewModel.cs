@@ -60,7 +60,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe
             _eventAggregator.Unsubscribe(this);
             foreach (var tab in Items)
             {
-                (tab as INotifyPropertyChanged).PropertyChanged -= Tab_PropertyChanged;
+                tab.PropertyChanged -= Tab_PropertyChanged;
             }
             _log.Info("Instanz freigegeben");
         }

@@ -78,7 +78,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
 
         public void AuswahlBtn()
         {
-            var manager = (WindowManager)IoC.Get<IWindowManager>();
+            var manager = IoC.Get<IWindowManager>();
             dynamic settings = new System.Dynamic.ExpandoObject();
             settings.Title = "Auswahl bearbeiten";
             settings.WindowStyle = WindowStyle.SingleBorderWindow;

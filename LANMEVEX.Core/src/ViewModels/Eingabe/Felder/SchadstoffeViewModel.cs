@@ -19,7 +19,7 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
 		public SchadstoffeViewModel(LANMEVEX.DAL.Models.Feld eingabefeld)
 			: base(eingabefeld)
 		{
-			(Ausgewaehlt as INotifyCollectionChanged).CollectionChanged += SchadstoffeViewModel_CollectionChanged;
+			Ausgewaehlt.CollectionChanged += SchadstoffeViewModel_CollectionChanged;
 
 			// The editor is given the same Ausgewaehlt collection this field listens to.
 			SelectionEditor = new AuswahlBearbeitenViewModel(this.Feld, Ausgewaehlt);
@@ -46,55 +46,55 @@ namespace LANMEVEX.Core.ViewModels.Eingabe.Felder
 		{
 			get
 			{
-				var inh = string.Empty;
+				var inhalt = string.Empty;
 
 				if (Ausgewaehlt.Count == 0)
 				{
-					inh = "";
+					inhalt = "";
 				}
 				else
 				{
 					for (var index = 0; index < Ausgewaehlt.Count; index++)
 					{
-						inh = inh + ", " + Ausgewaehlt[index].Text;
+						inhalt = inhalt + ", " + Ausgewaehlt[index].Text;
 					}
 					// Drops the leading ", ": items A and B give ", A, B" and then "A, B". An
 					// empty selection is handled above because Substring(2) would throw on "".
-					inh = inh.Substring(2);
+					inhalt = inhalt.Substring(2);
 				}
-				return inh;
+				return inhalt;
 			}
 		}
 
-		private Visibility _sol;
+		private Visibility _showBoxSol;
 		public Visibility ShowBoxSol
 		{
-			get { return _sol; }
+			get { return _showBoxSol; }
 			set
 			{
-				_sol = value;
+				_showBoxSol = value;
 			}
 		}
 
 
-		private Visibility _show;
+		private Visibility _showButtonSol;
 		public Visibility ShowButtonSol
 		{
-			get { return _show; }
+			get { return _showButtonSol; }
 			set
 			{
-				_show = value;
+				_showButtonSol = value;
 			}
 		}
 
 	   public void AuswahlBtn()
 	   {
-		   var W = IoC.Get<IWindowManager>() as WindowManager;
+		   var manager = IoC.Get<IWindowManager>();
 		  dynamic settings = new System.Dynamic.ExpandoObject();
 		  settings.Width = "";
 
 		  settings.WindowStyle = WindowStyle.SingleBorderWindow;
-		  W.ShowWindow(SelectionEditor, null, settings);
+		  manager.ShowWindow(SelectionEditor, null, settings);
 				  NotifyOfPropertyChange(() => AusgewaehltInhalt);
 
 	   }
