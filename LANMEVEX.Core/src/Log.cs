@@ -9,9 +9,9 @@ namespace LANMEVEX.Core
 
         private readonly TraceSwitch _traceSwitch;
 
-        public Log(Type typeName)
+        public Log(Type type)
         {
-            _typeName = typeName.FullName;
+            _typeName = type.FullName;
             _traceSwitch = IoC.Get<TraceSwitch>("Logschalter");
         }
 

@@ -130,7 +130,7 @@ namespace LANMEVEX.Core.Behaviors
             {
                 SetIsBusy(target, true);
 
-                var list = GetSelectedItems((DependencyObject)d);
+                var list = GetSelectedItems(target);
 
                 foreach (var o in e.RemovedItems)
                 {
