@@ -25,13 +25,13 @@ namespace LANMEVEX.Client.Views
 			this.Width = systemparameter.NormaleFenstergroesse.Width;
 			this.Height = systemparameter.NormaleFenstergroesse.Height;
 
-			var contentControl = sender as RadWindow;
-			var radWindow = Window.GetWindow(contentControl);
+			var radWindow = sender as RadWindow;
+			var window = Window.GetWindow(radWindow);
 
 			// GetWindow can return null before the RadWindow has a host window; the taskbar flag
 			// is then left unchanged.
-			if (radWindow != null)
-				radWindow.ShowInTaskbar = false;
+			if (window != null)
+				window.ShowInTaskbar = false;
 		}
 	}
 }

@@ -59,7 +59,7 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 
 		public void PdfExport()
 		{
-			var fehlendeEingaben = 0;
+			var vollstaendigeTabs = 0;
 			BindableCollection<TabUnvollstaendig> tabsMitFehlendenPflichtfeldern = new BindableCollection<TabUnvollstaendig>();
 			foreach (IScreen eingabeTab in Items)
 			{
@@ -79,7 +79,7 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 							Count();
 						if (anzGruppenUnvollstaendig == 0)
 						{
-							fehlendeEingaben += 1;
+							vollstaendigeTabs += 1;
 						}
 						else
 						{
@@ -88,7 +88,7 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 					}
 				}
 			}
-			_log.Info($"{fehlendeEingaben} Tabs sind Vollständig ausgefüllt");
+			_log.Info($"{vollstaendigeTabs} Tabs sind Vollständig ausgefüllt");
 			if (tabsMitFehlendenPflichtfeldern.Count > 0)
 			{
 				_log.Info("PDF Export nicht möglich, Anzeige fehlender Felder");
@@ -127,7 +127,7 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 			// Export continues only when at least seven tabs were counted as fully filled. Tabs
 			// without any entries are not counted, so too few filled tabs stops here even when no
 			// required field is listed as missing.
-			if (fehlendeEingaben < 7)
+			if (vollstaendigeTabs < 7)
 			{
 				// The first tab without any entries is named, since every tab with entries counted as
 				// complete above.
@@ -164,7 +164,7 @@ namespace LANMEVEX.Client.ViewModels.Eingabe
 				if (result == true)
 				{
 					ExportAktiv = true;
-					var task = Task.Factory.StartNew(() =>
+					Task.Factory.StartNew(() =>
 					{
 						try
 						{
