@@ -82,12 +82,12 @@ namespace LANMEVEX.Client
             _container = new SimpleContainer();
 
             // **** Resourcenpfad anlege
-            _anwendungsdatenPfad = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), Definitionen.BasisscordnerName);
+            _anwendungsdatenPfad = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), Definitionen.BasisordnerName);
             // The folder must exist before the trace listener opens its file in it, and before
             // OnStartup lists its files.
             if (!Directory.Exists(_anwendungsdatenPfad))
             {
-                var directory = Directory.CreateDirectory(_anwendungsdatenPfad);
+                Directory.CreateDirectory(_anwendungsdatenPfad);
             }
 
             // **** Konfiguration zur Verwendung von Schichttracern
@@ -110,11 +110,11 @@ namespace LANMEVEX.Client
             LogManager.GetLog = type => new Log(type);
             
             // **** Verwaltungsklasse für die Fenster
-            var windowManager =  _container.Singleton<IWindowManager, TelerikWindowManager>();
+            _container.Singleton<IWindowManager, TelerikWindowManager>();
             // **** Verwaltungsklasse für Events
-            var eventAggregator = _container.Singleton<IEventAggregator, EventAggregator>();
+            _container.Singleton<IEventAggregator, EventAggregator>();
             // **** Verwaltungsklasse für die EF-Entitaeten
-            var dataAccess = _container.Singleton<IDataAccess, DataAccess>();
+            _container.Singleton<IDataAccess, DataAccess>();
             // **** Systemparameter
             var systemparameter = new Systemparameter();
             // Default size of 700 by 750 read by ShellView when it loads.
@@ -128,16 +128,16 @@ namespace LANMEVEX.Client
             // aggregator and data access are shared.
             _container.PerRequest<ShellViewModel>();
 
-            var dateneingabeViewModel = _container.PerRequest<LANMEVEX.Client.ViewModels.Eingabe.DateneingabeViewModel>();
+            _container.PerRequest<LANMEVEX.Client.ViewModels.Eingabe.DateneingabeViewModel>();
             _container.PerRequest<IEingabeTabViewModel, EingabeTabViewModel>();
-            var eingabegruppeViewModel = _container.PerRequest<IEingabegruppeViewModel, EingabegruppeViewModel>();
-            var eingabeViewModel = _container.PerRequest<IEingabeViewModel, EingabeViewModel>();
-            var fachlicheHilfeViewModel = _container.PerRequest<IFachlicheHilfeViewModel, FachlicheHilfeViewModel>();
+            _container.PerRequest<IEingabegruppeViewModel, EingabegruppeViewModel>();
+            _container.PerRequest<IEingabeViewModel, EingabeViewModel>();
+            _container.PerRequest<IFachlicheHilfeViewModel, FachlicheHilfeViewModel>();
             _container.PerRequest<StatusbarViewModel>();
-            var infoViewModel = _container.PerRequest<InfoViewModel>();
-            var saveFileDialogService= _container.PerRequest<ISaveFileDialogService, SaveFileDialogService>();
-            var openFileDialogService=  _container.PerRequest<IOpenFileDialogService, OpenFileDialogService>();
-            var textResources = _container.PerRequest<ITextResources, Klassen.TelerikReportViewerTextResources>();
+            _container.PerRequest<InfoViewModel>();
+            _container.PerRequest<ISaveFileDialogService, SaveFileDialogService>();
+            _container.PerRequest<IOpenFileDialogService, OpenFileDialogService>();
+            _container.PerRequest<ITextResources, Klassen.TelerikReportViewerTextResources>();
 
             // The dark palette is loaded at the end of Configure, before any view is shown in
             // OnStartup.

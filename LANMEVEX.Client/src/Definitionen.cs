@@ -8,6 +8,6 @@ namespace LANMEVEX.Client
         /// <summary>
         /// Ordner unter den lokalen Anwendungsdaten für Protokolle und Vorlagen.
         /// </summary>
-        public const string BasisscordnerName = "LANMEVEX";
+        public const string BasisordnerName = "LANMEVEX";
     }
 }

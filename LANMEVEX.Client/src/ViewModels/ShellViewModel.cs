@@ -328,15 +328,14 @@ namespace LANMEVEX.Client.ViewModels {
 
             // Opens the manual from the installation path with the viewer associated with .pdf
             // files.
-            Process process = Process.Start(
+            Process.Start(
                 Path.Combine(_settings.Pfad, "Benutzerhandbuch.pdf"));
         }
 
         public void FachlicheHilfeOeffnen() {
             _log.Info($"{nameof(FachlicheHilfeOeffnen)}()");
 
-            bool? result =
-                _windowManager.ShowDialog(new DruckvorschauViewModel(Berichte.Handbuch));
+            _windowManager.ShowDialog(new DruckvorschauViewModel(Berichte.Handbuch));
         }
 
         public void InfoOeffnen() {
@@ -346,7 +345,7 @@ namespace LANMEVEX.Client.ViewModels {
 
             // The info dialog is kept out of the taskbar and can be minimized but not resized.
             _windowManager.ShowDialog(vm, null, new Dictionary<String, Object> {
-                { "ShowInTaskbar", !true },
+                { "ShowInTaskbar", false },
                 { "ResizeMode", ResizeMode.CanMinimize }
             });
         }
@@ -368,7 +367,7 @@ namespace LANMEVEX.Client.ViewModels {
             // Runs once when the view loads, before any Neu call, so tempPath exists by the time
             // Neu lists its templates.
             if (!Directory.Exists(tempPath)) {
-                var di = Directory.CreateDirectory(tempPath);
+                Directory.CreateDirectory(tempPath);
                 _log.Info($"Verzeichnis <{tempPath}> wurde neu angelegt");
             }
 
@@ -456,7 +455,7 @@ namespace LANMEVEX.Client.ViewModels {
             // Handle(DateiGeschlossenMessage).
             if (kannSchliessen) {
                 Eingabe = null;
-                bool geschlossen = _dataAccess.DateiSchliessen();
+                _dataAccess.DateiSchliessen();
                 NotifyOfPropertyChange(() => Eingabe);
                 _eventAggregator.PublishOnUIThreadAsync(new DateiGeschlossenMessage());
             }
@@ -476,7 +475,7 @@ namespace LANMEVEX.Client.ViewModels {
             // Same steps as BeiNeu, run when the user closes the file from the menu.
             if (kannSchliessen) {
                 Eingabe = null;
-                bool geschlossen = _dataAccess.DateiSchliessen();
+                _dataAccess.DateiSchliessen();
                 NotifyOfPropertyChange(() => Eingabe);
                 _eventAggregator.PublishOnUIThreadAsync(new DateiGeschlossenMessage());
             }
