@@ -195,7 +195,7 @@ namespace LANMEVEX.DAL
                     // The new ID is the current row count plus one, e.g. 5 settings rows give ID
                     // 6. The date is written in invariant culture so that the parse above can read
                     // it back.
-                    int sqlRueckgabeInsert = SQLiteDAL.ExecuteNonQuery("INSERT INTO Einstellung (ID, Name, Wert) VALUES ((Select count(name) + 1 from Einstellung), 'GespeichertAm', '" + DateTime.UtcNow.ToString(CultureInfo.InvariantCulture) + "')");
+                    SQLiteDAL.ExecuteNonQuery("INSERT INTO Einstellung (ID, Name, Wert) VALUES ((Select count(name) + 1 from Einstellung), 'GespeichertAm', '" + DateTime.UtcNow.ToString(CultureInfo.InvariantCulture) + "')");
 
                     // This reads the row back instead of trusting the insert, so GespeichertAm
                     // ends up null when the insert left nothing behind.
@@ -590,22 +590,22 @@ namespace LANMEVEX.DAL
                         iCommand.Parameters.Clear();
                         iCommand.Parameters.Add(new SQLiteParameter("@ID", eingabe.ID));
                         iCommand.Parameters.Add(new SQLiteParameter("@Inhalt", eingabe.Inhalt));
-                        switch ((int)eingabe.Feldart)
+                        switch (eingabe.Feldart)
                         {
-                            case (int)Feldarten.DatumUhrzeitFeld:
+                            case Feldarten.DatumUhrzeitFeld:
                                 iCommand.CommandText = columns + "Inhalt, Uhrzeitanzeige" + values + "@Inhalt, @Uhrzeitanzeige)";
                                 // The display mode is stored as its integer value next to the
                                 // content. The report reads it back to choose between date, time
                                 // or both.
                                 iCommand.Parameters.Add(new SQLiteParameter("@Uhrzeitanzeige", (int)eingabe.DatumUhrzeitEingabeart));
                                 break;
-                            case (int)Feldarten.Textfeld:
+                            case Feldarten.Textfeld:
                                 // Text areas store line breaks as "<br/>" instead of newlines. The
                                 // report converts its own line-break markers separately.
                                 iCommand.Parameters["@Inhalt"].Value = eingabe.Inhalt?.Replace(System.Environment.NewLine, "<br/>");
                                 iCommand.CommandText = columns + "Inhalt" + values + "@Inhalt)";
                                 break;
-                            case (int)Feldarten.Entscheidungsfeld:
+                            case Feldarten.Entscheidungsfeld:
                                 iCommand.CommandText = columns + "Inhalt, Risiko" + values + "@Inhalt, @Risiko)";
                                 // A null risk is stored as NULL. Because of the nullable cast, it
                                 // never becomes 0.
@@ -656,16 +656,16 @@ namespace LANMEVEX.DAL
                         // An empty CommandText marks "nothing to write" for the check after the
                         // switch.
                         iCommand.CommandText = string.Empty;
-                        switch ((int)bemerkung.Status)
+                        switch (bemerkung.Status)
                         {
-                            case (int)Stati.Neu:
+                            case Stati.Neu:
                                 iCommand.CommandText = "INSERT INTO Eingabe(Eingabe_ID, Gruppe, Sortierung, Bemerkungen) VALUES (@ID, @Gruppe, @Sortierung, @Bemerkungen)";
                                 iCommand.Parameters.Add(new SQLiteParameter("@ID", bemerkung.ID));
                                 iCommand.Parameters.Add(new SQLiteParameter("@Gruppe", bemerkung.GruppenID));
                                 iCommand.Parameters.Add(new SQLiteParameter("@Sortierung", bemerkung.Sortierung));
                                 iCommand.Parameters.Add(new SQLiteParameter("@Bemerkungen", bemerkung.Bemerkungen));
                                 break;
-                            case (int)Stati.Geloescht:
+                            case Stati.Geloescht:
                                 // A deletion status aborts the whole task, and any entries already
                                 // written stay in the file.
                                 throw new NotSupportedException();
@@ -1103,9 +1103,9 @@ namespace LANMEVEX.DAL
                     {
                         // A status other than new, deleted or changed leaves the command text
                         // empty, and the item is skipped.
-                        switch ((int)abfallart.Status)
+                        switch (abfallart.Status)
                         {
-                            case (int)Stati.Neu:
+                            case Stati.Neu:
                                 // The Rowid is assigned by SQLite. The object's ID is not updated
                                 // after the insert.
                                 command.CommandText = "INSERT INTO Abfallart (Name, Gefaehrdung_Wert, Sortierung) VALUES (@AbfallbeschreibungText, @Gefaehrdung, @sortierung)";
@@ -1113,13 +1113,13 @@ namespace LANMEVEX.DAL
                                 command.Parameters.Add(new SQLiteParameter("@Gefaehrdung", abfallart.Gefaehrdung));
                                 command.Parameters.Add(new SQLiteParameter("@sortierung", abfallart.Sortierung));
                                 break;
-                            case (int)Stati.Geloescht:
+                            case Stati.Geloescht:
                                 // Rows are deleted by Rowid, i.e. the ID handed out by
                                 // GibAbfallartenAsync.
                                 command.CommandText = "DELETE FROM Abfallart where ROWID = @ID";
                                 command.Parameters.Add(new SQLiteParameter("@ID", abfallart.ID));
                                 break;
-                            case (int)Stati.Geaendert:
+                            case Stati.Geaendert:
                                 command.CommandText = "UPDATE Abfallart set Name = @AbfallbeschreibungText, Gefaehrdung_Wert = @Gefaehrdung, Sortierung = @sortierung where ROWID = @ID";
                                 command.Parameters.Add(new SQLiteParameter("@AbfallbeschreibungText", abfallart.Name));
                                 command.Parameters.Add(new SQLiteParameter("@Gefaehrdung", abfallart.Gefaehrdung));
@@ -1173,9 +1173,9 @@ namespace LANMEVEX.DAL
                 {
                     using (SQLiteCommand command = new SQLiteCommand(SQLiteDAL.SQLiteConnection))
                     {
-                        switch ((int)branche.Status)
+                        switch (branche.Status)
                         {
-                            case (int)Stati.Neu:
+                            case Stati.Neu:
                                 // Industries added here always get LanmevexBranche = 0.
                                 command.CommandText = "INSERT INTO Branche (Name, GefaehrdungBoden, GefaehrdungGrundwasser, GefaehrdungOWHumantox, GefaehrdungOWOekotox, GefaehrdungLuft, Sortierung, LanmevexBranche) VALUES (@Branchenbezeichnung, @GefaehrdungB, @GefaehrdungG, @GefaehrdungOH, @GefaehrdungOO, @GefaehrdungL, @Sortierung, 0)";
                                 command.Parameters.Add(new SQLiteParameter("@Branchenbezeichnung", branche.Name));
@@ -1186,11 +1186,11 @@ namespace LANMEVEX.DAL
                                 command.Parameters.Add(new SQLiteParameter("@GefaehrdungL", branche.GefaehrdungLuft));
                                 command.Parameters.Add(new SQLiteParameter("@Sortierung", branche.Sortierung));
                                 break;
-                            case (int)Stati.Geloescht:
+                            case Stati.Geloescht:
                                 command.CommandText = "DELETE FROM Branche where ROWID = @ID";
                                 command.Parameters.Add(new SQLiteParameter("@ID", branche.ID));
                                 break;
-                            case (int)Stati.Geaendert:
+                            case Stati.Geaendert:
                                 command.CommandText = "UPDATE Branche set Name = @Branchenbezeichnung, GefaehrdungBoden = @GefaehrdungB, GefaehrdungGrundwasser = @GefaehrdungG, GefaehrdungOWHumantox = @GefaehrdungOH, GefaehrdungOWOekotox = @GefaehrdungOO, GefaehrdungLuft = @GefaehrdungL, Sortierung = @Sortierung where ROWID = @ID";
                                 command.Parameters.Add(new SQLiteParameter("@Branchenbezeichnung", branche.Name));
                                 command.Parameters.Add(new SQLiteParameter("@GefaehrdungB", branche.GefaehrdungBoden));
@@ -1244,9 +1244,9 @@ namespace LANMEVEX.DAL
                 {
                     using (SQLiteCommand command = new SQLiteCommand(SQLiteDAL.SQLiteConnection))
                     {
-                        switch ((int)schadstoff.Status)
+                        switch (schadstoff.Status)
                         {
-                            case (int)Stati.Neu:
+                            case Stati.Neu:
                                 command.CommandText = "INSERT INTO Schadstoff (Name, GefaehrdungBoden, GefaehrdungGrundwasser, GefaehrdungOWHumantox, GefaehrdungOWOekotox, GefaehrdungLuft, Sortierung) VALUES (@SchadstoffID, @GefaehrdungBoden, @GefaehrdungGrundwasser, @GefaehrdungOWHumantox, @GefaehrdungOWOekotox, @GefaehrdungLuft, @sortierung)";
                                 command.Parameters.Add(new SQLiteParameter("@SchadstoffID", schadstoff.Name));
                                 command.Parameters.Add(new SQLiteParameter("@GefaehrdungBoden", schadstoff.GefaehrdungBoden));
@@ -1256,11 +1256,11 @@ namespace LANMEVEX.DAL
                                 command.Parameters.Add(new SQLiteParameter("@GefaehrdungLuft", schadstoff.GefaehrdungLuft));
                                 command.Parameters.Add(new SQLiteParameter("@sortierung", schadstoff.Sortierung));
                                 break;
-                            case (int)Stati.Geloescht:
+                            case Stati.Geloescht:
                                 command.CommandText = "DELETE FROM Schadstoff where ROWID = @ID";
                                 command.Parameters.Add(new SQLiteParameter("@ID", schadstoff.ID));
                                 break;
-                            case (int)Stati.Geaendert:
+                            case Stati.Geaendert:
                                 command.CommandText = "UPDATE Schadstoff set Name = @SchadstoffID, GefaehrdungBoden = @GefaehrdungBoden, GefaehrdungGrundwasser = @GefaehrdungGrundwasser, GefaehrdungOWHumantox = @GefaehrdungOWHumantox, GefaehrdungOWOekotox = @GefaehrdungOWOekotox, GefaehrdungLuft = @GefaehrdungLuft, Sortierung = @sortierung where ROWID = @ID";
                                 command.Parameters.Add(new SQLiteParameter("@SchadstoffID", schadstoff.Name));
                                 command.Parameters.Add(new SQLiteParameter("@GefaehrdungBoden", schadstoff.GefaehrdungBoden));
@@ -1357,7 +1357,7 @@ namespace LANMEVEX.DAL
                 string pfad = this.Datei.Pfad;
                 // The source must be closed before it is copied, because the shared connection
                 // would otherwise keep it open.
-                bool dateiGeschlossen = this.DateiSchliessen();
+                this.DateiSchliessen();
 
                 ergebnis = Path.Combine(pfad, string.Format(Resources.DataAccess_ErstelleNeueVorlageAufBasisEinerVorlage_Name, vorlagenversionsnummer, DateTime.Now.ToString(Resources.DataAccess_ErstelleNeueVorlageAufBasisEinerVorlage_Datetime)));
 
@@ -1375,7 +1375,7 @@ namespace LANMEVEX.DAL
 
                 // The copy is opened through DateiOeffnen, which also adds a 'GespeichertAm' row
                 // if it is missing. That is why the update below can expect exactly one row.
-                bool dateiOeffnen = this.DateiOeffnen(ergebnis);
+                this.DateiOeffnen(ergebnis);
 
                 DateTime jetzt = DateTime.UtcNow;
 
@@ -1404,7 +1404,7 @@ namespace LANMEVEX.DAL
                     throw ausnahme;
                 }
 
-                bool dateiGeschlossenAbschliessend = this.DateiSchliessen();
+                this.DateiSchliessen();
             }
             else
             {
